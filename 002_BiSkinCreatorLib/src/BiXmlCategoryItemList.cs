@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace BiSkinCreatorLib {
+    public class BiXmlCategoryItemList : Dictionary<string, BiXmlCategoryItem> {
+    }
+}

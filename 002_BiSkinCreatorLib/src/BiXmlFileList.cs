@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+
+namespace BiSkinCreatorLib {
+    public class BiXmlFileList : List<BiXmlFileItem> {
+    }
+}
