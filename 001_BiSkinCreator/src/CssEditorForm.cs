@@ -261,8 +261,8 @@ namespace BiSkinCreator
                 string imgSliceName = null;
 
                 Image packedImage = null;
-                List<BiImgSlice> listBiImgSlice = BiImgSlice.LoadSlices(dlg.FileName, true, ref alphaLevel,
-                    ref imgSliceName, ref packedImage);
+                List<BiImgSlice> listBiImgSlice = BiImgSlice.LoadSlices(dlg.FileName, true, out alphaLevel,
+                    out imgSliceName, out packedImage);
 
                 if (listBiImgSlice != null && listBiImgSlice.Count > 0)
                 {
@@ -638,8 +638,8 @@ namespace BiSkinCreator
                 Dictionary<string, List<BiImgSlice>> dictBiImgSlice = null;
                 Dictionary<string, Image> dictImgPacked = null;
                 BiCssStyle.LoadStyles(dlg.FileName, true,
-                    ref styleList,
-                    ref dictBiImgSlice, ref dictImgPacked);
+                    out styleList,
+                    out dictBiImgSlice, out dictImgPacked);
 
                 if (styleList.Count > 0 && dictBiImgSlice.Count > 0)
                 {

@@ -701,8 +701,8 @@ namespace BiSkinCreatorLib
 			strConfDir += "\\res";
 			if(!Directory.Exists(strConfDir))
 			{
-				strConfDir = strConfDir.Substring(0, strConfDir.LastIndexOf('\\'));
-				strConfDir = strConfDir.Substring(0, strConfDir.LastIndexOf('\\'));
+				strConfDir = strConfDir.Substring(0, strConfDir.LastIndexOfAny(new char[] { '\\', '/' }));
+				strConfDir = strConfDir.Substring(0, strConfDir.LastIndexOfAny(new char[] { '\\', '/' }));
 				strConfDir += "\\res";
 			}
 			if(Directory.Exists(strConfDir))

@@ -53,14 +53,14 @@ namespace BiSkinCreatorLib
             try
             {
                 // res is looked for two levels above the file's folder, when those folders exist.
-                string resDir = path.Substring(0, path.LastIndexOf('\\'));//去掉包含文件名的路径
+                string resDir = path.Substring(0, path.LastIndexOfAny(new char[] { '\\', '/' }));//去掉包含文件名的路径
                 if (Directory.Exists(resDir))
                 {
-                    resDir = resDir.Substring(0, resDir.LastIndexOf('\\'));//一定要有res文件夹
+                    resDir = resDir.Substring(0, resDir.LastIndexOfAny(new char[] { '\\', '/' }));//一定要有res文件夹
                 }
                 if (Directory.Exists(resDir))
                 {
-                    resDir = resDir.Substring(0, resDir.LastIndexOf('\\') + 1);//配置文件做特殊处理,指向res文件夹
+                    resDir = resDir.Substring(0, resDir.LastIndexOfAny(new char[] { '\\', '/' }) + 1);//配置文件做特殊处理,指向res文件夹
                 }
                 resDir += @"res\";
 
@@ -71,7 +71,7 @@ namespace BiSkinCreatorLib
                 List<BiCssStyle> list = new List<BiCssStyle>();
                 dictImagesOut = null;
 
-                string dirPath = path.Substring(0, path.LastIndexOf('\\') + 1);
+                string dirPath = path.Substring(0, path.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
                 BiIni ini = new BiIni(path);
                 string[] MainKeys = ini.GetMainkeyNames();
 

@@ -30,7 +30,7 @@ namespace BiSkinCreatorLib
             {
                 // The slice set name is the file name without its extension, for example
                 // "C:\\skin\\keys.ini" gives "keys". A name with no dot throws here.
-                slicesName = path.Substring(path.LastIndexOf('\\') + 1);
+                slicesName = path.Substring(path.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
                 slicesName = slicesName.Substring(0, slicesName.LastIndexOf('.'));
 
                 img = null;
@@ -151,7 +151,7 @@ namespace BiSkinCreatorLib
                         {
                             // The image sits beside the slice file and has the same name with a
                             // .png extension.
-                            string imgPath = path.Substring(0, path.LastIndexOf('\\') + 1) + slicesName + ".png";
+                            string imgPath = path.Substring(0, path.LastIndexOfAny(new char[] { '\\', '/' }) + 1) + slicesName + ".png";
 
                             // The file is opened with ReadWrite sharing so that other programs can
                             // keep writing it while it is open.

@@ -15,12 +15,12 @@ namespace BiSkinCreatorLib
     public class BiXmlAttrItemDescDef
     {  
         /// <summary>
-        /// Holds the description text; the setter is write-only here, so subclasses read it through
-        /// their own members.
+        /// Holds the description text.
         /// </summary>
         protected string _strDesc;
         public virtual string strDesc
         {
+            get { return _strDesc; }
             set
             {
                 // The XML stores line breaks as the two characters backslash and n; they are

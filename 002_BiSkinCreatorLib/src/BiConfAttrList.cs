@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+namespace BiSkinCreatorLib {
+    public class BiConfAttrList : Dictionary<string, BiAttrType> {
+    }
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+namespace BiSkinCreatorLib {
+    public class BiConfCategoryList : Dictionary<string, BiConfCategoryItem> {
+    }
+}
