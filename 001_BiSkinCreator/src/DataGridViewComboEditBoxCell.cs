@@ -17,7 +17,23 @@ namespace BiSkinCreator
             {
                 comboBox.DropDownStyle = ComboBoxStyle.DropDown;
                 comboBox.Text = initialFormattedValue as string;
+                comboBox.TextChanged += comboBox_TextChanged;
             }
+        }
+
+        public override void DetachEditingControl()
+        {
+            ComboBox comboBox = this.DataGridView.EditingControl as ComboBox;
+            if (comboBox != null)
+                comboBox.TextChanged -= comboBox_TextChanged;
+            base.DetachEditingControl();
+        }
+
+        // 输入文字也算修改，结束编辑时才会提交
+        private void comboBox_TextChanged(object sender, EventArgs e)
+        {
+            if (this.DataGridView != null && this.DataGridView.IsCurrentCellInEditMode)
+                this.DataGridView.NotifyCurrentCellDirty(true);
         }
 
         // 输入的值不在列表中时，先加入列表

@@ -14,12 +14,7 @@ namespace BiSkinCreator.Tests
 {
     public class ImgPackerTests : IDisposable
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "imgpacker_" + Guid.NewGuid().ToString("N"));
-
-        public ImgPackerTests()
-        {
-            Directory.CreateDirectory(dir);
-        }
+        private readonly string dir = TestUi.TempDir();
 
         public void Dispose()
         {
