@@ -132,6 +132,17 @@ namespace BiSkinCreatorLib
             // The placeholder row has no Tag, so the proxy receives null for it.
             _refOpProxy.OnRowHeaderMouseClick(Rows[args.RowIndex].Tag as BiConfCategoryItem);
         }
+
+        // Mono raises no RowHeaderMouseClick, so there a click on a row header is passed on here.
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            HitTestInfo hit = HitTest(e.X, e.Y);
+            if (hit.Type == DataGridViewHitTestType.RowHeader && System.Type.GetType("Mono.Runtime") != null)
+            {
+                OnRowHeaderMouseClick(this, new DataGridViewCellMouseEventArgs(-1, hit.RowIndex, e.X, e.Y, e));
+            }
+        }
         // ---------------------------------------------------------------------------------------------
         // 删除行
         protected override void OnUserDeletedRow(object sender, DataGridViewRowEventArgs e)

@@ -93,12 +93,12 @@ namespace BiSkinCreatorLib
 
         private void handle_MouseDown(object sender, MouseEventArgs e)
         {            
-            // Resizing is measured from the bounds at mouse down, not the live bounds, so the drag
-            // offsets do not add up.
+            // Resizing adds the offset from this point to the live bounds; the offsets do not add
+            // up because the handle moves with the edge it drags.
             _startRect = _refBoundCtrl.refCtrl.Bounds;//鼠标down的时候,那个refCtrl的Rect.            
             _startPt = new Point(e.X, e.Y);
-            // Handles are hidden while dragging and shown again on mouse up.
-            _refBoundCtrl.ShowHandles(false);
+            // Handles stay shown while dragging: the offsets are read in this handle's own
+            // coordinates, which Mono does not keep for a hidden control.
         }
 
         /// <summary>
