@@ -133,15 +133,43 @@ namespace BiSkinCreatorLib
             _refOpProxy.OnRowHeaderMouseClick(Rows[args.RowIndex].Tag as BiConfCategoryItem);
         }
 
+        private static readonly bool s_bMono = System.Type.GetType("Mono.Runtime") != null;
+
         // Mono raises no RowHeaderMouseClick, so there a click on a row header is passed on here.
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
             HitTestInfo hit = HitTest(e.X, e.Y);
-            if (hit.Type == DataGridViewHitTestType.RowHeader && System.Type.GetType("Mono.Runtime") != null)
+            if (hit.Type == DataGridViewHitTestType.RowHeader && s_bMono)
             {
                 OnRowHeaderMouseClick(this, new DataGridViewCellMouseEventArgs(-1, hit.RowIndex, e.X, e.Y, e));
             }
+        }
+
+        // Mono's Delete key removes the selected rows without raising UserDeletedRow.
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+        {
+            List<DataGridViewRow> selected = new List<DataGridViewRow>();
+            foreach (DataGridViewRow row in SelectedRows)
+                selected.Add(row);
+            bool bProcessed = base.ProcessDataGridViewKey(e);
+            if (s_bMono && e.KeyCode == Keys.Delete)
+            {
+                foreach (DataGridViewRow row in selected)
+                {
+                    if (row.DataGridView == null)
+                        OnUserDeletedRow(this, new DataGridViewRowEventArgs(row));
+                }
+            }
+            return bProcessed;
+        }
+
+        // Mono adds the next placeholder row without raising RowsAdded; .NET has already replaced
+        // the user's row by then.
+        protected override void OnUserAddedRow(object sender, DataGridViewRowEventArgs e)
+        {
+            if (e.Row.Index > 0 && Rows[e.Row.Index - 1].Tag == null)
+                OnRowsAdded(sender, new DataGridViewRowsAddedEventArgs(e.Row.Index, 1));
         }
         // ---------------------------------------------------------------------------------------------
         // 删除行
