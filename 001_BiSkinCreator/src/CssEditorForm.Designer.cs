@@ -73,6 +73,7 @@ namespace BiSkinCreator
             this.colBorderSize,
             this.colNormalImg,
             this.colHighLightImg});
+            this.dataGridViewCssStyles.ContextMenuStrip = this.contextMenuCssEditor;
             this.dataGridViewCssStyles.Location = new System.Drawing.Point(273, 107);
             this.dataGridViewCssStyles.MultiSelect = false;
             this.dataGridViewCssStyles.Name = "dataGridViewCssStyles";
@@ -85,6 +86,7 @@ namespace BiSkinCreator
             this.dataGridViewCssStyles.RowHeaderMouseDoubleClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridViewCssStyles_RowHeaderMouseDoubleClick);
             this.dataGridViewCssStyles.RowsAdded += new System.Windows.Forms.DataGridViewRowsAddedEventHandler(this.dataGridViewCssStyles_RowsAdded);
             this.dataGridViewCssStyles.SelectionChanged += new System.EventHandler(this.dataGridViewCssStyles_SelectionChanged);
+            this.dataGridViewCssStyles.UserAddedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.dataGridViewCssStyles_UserAddedRow);
             // 
             // colStyleName
             // 

@@ -93,7 +93,7 @@ namespace BiSkinCreator
 
         private void menuItemCssSaveCss_Click(object sender, EventArgs e)
         {
-
+            btnSaveCssFile_Click(sender, e);
         }
         #endregion
 
@@ -391,6 +391,22 @@ namespace BiSkinCreator
             SetValuesForStyle(e.RowIndex, null);
         }
 
+        private void dataGridViewCssStyles_UserAddedRow(object sender, DataGridViewRowEventArgs e)
+        {
+            // Under Mono a row typed into the grid's new row gets no RowsAdded and keeps none of
+            // the values set on the new row, so it is named and filled here, keeping what was typed.
+            int k = e.Row.Index - 1;
+            if (k < 0 || dataGridViewCssStyles.Rows[k].Cells[0].Value != null)
+                return;
+            DataGridViewRow row = dataGridViewCssStyles.Rows[k];
+            object[] typed = new object[row.Cells.Count];
+            for (int i = 0; i < typed.Length; ++i)
+                typed[i] = row.Cells[i].Value;
+            SetValuesForStyle(k, null);
+            for (int i = 0; i < typed.Length; ++i)
+                if (typed[i] != null) row.Cells[i].Value = typed[i];
+        }
+
         //格式name, x
         private bool GetImgIndexByName(string name, out string sliceName, out int index)
         {
@@ -667,8 +683,9 @@ namespace BiSkinCreator
             using (StreamWriter s = new StreamWriter(path, false, Encoding.UTF8))
             {
                 s.WriteLine("[GLOBAL]");
-                // The count leaves out the new-row placeholder, which the loop below also skips.
-                s.WriteLine("STYLE_NUM={0}", rows.Count - 1);
+                // The count leaves out the new-row placeholder, when the grid has one, which the
+                // loop below also skips.
+                s.WriteLine("STYLE_NUM={0}", dataGridViewCssStyles.AllowUserToAddRows ? rows.Count - 1 : rows.Count);
                 s.WriteLine();
 
                 foreach (DataGridViewRow row in rows)
