@@ -142,6 +142,8 @@ namespace BiSkinCreator.Tests
 
             attr.dgvCats.Rows[1].Cells["VIEW_RECT"].Value = "120,50,30,20";
             Assert.Equal(new Rectangle(120, 50, 30, 20), keys[1].Bounds);
+            attr.dgvCats.Rows[1].Cells["SHOW"].Value = "Q";
+            Assert.Equal("Q", keys[1].Text);
         }
 
         [Fact]
