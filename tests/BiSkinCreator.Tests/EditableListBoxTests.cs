@@ -19,7 +19,7 @@ namespace BiSkinCreator.Tests
                 TextBox edit = TestUi.Field<TextBox>(list, "_edtBox");
 
                 TestUi.Call(list, "OnDoubleClick", EventArgs.Empty);
-                Assert.Equal(1, list.Items.Count);
+                Assert.Single(list.Items);
                 Assert.True(edit.Visible);
                 edit.Text = "abc";
                 TestUi.Call(list, "OnTextBoxKeyPress", edit, new KeyPressEventArgs('\r'));
@@ -28,7 +28,7 @@ namespace BiSkinCreator.Tests
 
                 // With an item selected a double click adds nothing.
                 TestUi.Call(list, "OnDoubleClick", EventArgs.Empty);
-                Assert.Equal(1, list.Items.Count);
+                Assert.Single(list.Items);
 
                 list.SelectedIndex = -1;
                 TestUi.Call(list, "OnDoubleClick", EventArgs.Empty);

@@ -37,8 +37,7 @@ namespace BiSkinCreator.Tests
                         {
                             continue;
                         }
-                        texts.Add(string.Join("\n", AllControls(form).Where(c => c is Label || c.GetType().Name.Contains("Label")).Select(c => c.Text))
-                            + "\n" + GetMessageText(form));
+                        texts.Add(GetMessageText(form));
                         List<Button> buttons = AllControls(form).OfType<Button>().ToList();
                         Button button = buttons.FirstOrDefault(b => answer != null && b.Text.Replace("&", "") == answer) ?? buttons.First();
                         button.PerformClick();
@@ -51,6 +50,7 @@ namespace BiSkinCreator.Tests
             return texts;
         }
 
+        // Mono's message box draws its text itself, from this field.
         static string GetMessageText(Form form)
         {
             System.Reflection.FieldInfo field = form.GetType().GetField("msgbox_text",
