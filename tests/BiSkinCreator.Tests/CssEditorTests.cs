@@ -33,33 +33,6 @@ namespace BiSkinCreator.Tests
             main.Dispose();
         }
 
-        /// <summary>Runs act while every file dialog that opens is given path and accepted (or
-        /// cancelled when it stays open).</summary>
-        static void AnswerFileDialogs(Action act, string path)
-        {
-            HashSet<Form> answered = new HashSet<Form>();
-            using (Timer timer = new Timer())
-            {
-                timer.Interval = 50;
-                timer.Tick += delegate
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "DialogForm").ToList())
-                    {
-                        List<Button> buttons = TestUi.AllControls(form).OfType<Button>().ToList();
-                        if (!answered.Add(form))
-                        {
-                            buttons.First(b => b.Text == "Cancel").PerformClick();
-                            continue;
-                        }
-                        TestUi.AllControls(form).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                        buttons.First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
-                    }
-                };
-                timer.Start();
-                act();
-            }
-        }
-
         /// <summary>Runs open, which shows the editor modally, and act on the editor inside its
         /// loop; the editor is then closed if still open, answering No.</summary>
         static void InModal(Action open, Action<CssEditorForm> act)
@@ -111,7 +84,7 @@ namespace BiSkinCreator.Tests
         public void NewCssFromTilAddsStylesByNewRowAndMenuAndSavesThem()
         {
             css.Show();
-            AnswerFileDialogs(() => css.btnNewCssFile.PerformClick(), Path.Combine(res, "keys.til"));
+            TestUi.AnswerFileDialogs(() => css.btnNewCssFile.PerformClick(), Path.Combine(res, "keys.til"));
             Assert.Equal(new[] { "keys,1", "keys,2", "keys,3" }, Slices());
             Assert.Equal(TestUi.Red, Pixel(TestUi.Field<PictureBox>(css, "pictureBox1"), 10, 10));
 
@@ -123,7 +96,7 @@ namespace BiSkinCreator.Tests
             MenuItem("添加Style...").PerformClick();
             grid.Rows[1].Cells["colNormalImg"].Value = "keys,2";
             string path = Path.Combine(res, "new.css");
-            AnswerFileDialogs(() => TestUi.Field<Button>(css, "btnSaveCssFile").PerformClick(), path);
+            TestUi.AnswerFileDialogs(() => TestUi.Field<Button>(css, "btnSaveCssFile").PerformClick(), path);
 
             Assert.Contains("STYLE_NUM=2", File.ReadAllLines(path));
             List<BiCssStyle> styles = Load(path);
@@ -138,7 +111,7 @@ namespace BiSkinCreator.Tests
         public void LoadedCssLosesTheStyleDeletedFromTheMenu()
         {
             css.Show();
-            AnswerFileDialogs(() => css.btnLoadCssFile.PerformClick(), Path.Combine(res, "skin.css"));
+            TestUi.AnswerFileDialogs(() => css.btnLoadCssFile.PerformClick(), Path.Combine(res, "skin.css"));
             Assert.Equal(new[] { "STYLE1", "STYLE2", "STYLE3" }, grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[0].Value));
             Assert.Equal("keys,3", grid.Rows[2].Cells["colNormalImg"].Value);
             Assert.Equal(3, Slices().Length);
@@ -146,7 +119,7 @@ namespace BiSkinCreator.Tests
             grid.CurrentCell = grid.Rows[1].Cells[1];
             MenuItem("删除Style...").PerformClick();
             string path = Path.Combine(res, "out.css");
-            AnswerFileDialogs(() => MenuItem("保存为css.css文件...").PerformClick(), path);
+            TestUi.AnswerFileDialogs(() => MenuItem("保存为css.css文件...").PerformClick(), path);
 
             Assert.Contains("STYLE_NUM=2", File.ReadAllLines(path));
             Assert.Equal(new[] { "STYLE1", "STYLE3" }, Load(path).Select(s => s.styleName));
@@ -158,8 +131,8 @@ namespace BiSkinCreator.Tests
             File.Copy(Path.Combine(res, "keys.png"), Path.Combine(res, "more.png"));
             File.WriteAllText(Path.Combine(res, "more.til"), "[a]\r\nSOURCE_RECT=0,0,20,20\r\n\r\n[b]\r\nSOURCE_RECT=20,0,30,20\r\n");
             css.Show();
-            AnswerFileDialogs(() => css.btnNewCssFile.PerformClick(), Path.Combine(res, "keys.til"));
-            AnswerFileDialogs(() => TestUi.Field<Button>(css, "btnBrowsePackedImg").PerformClick(), Path.Combine(res, "more.til"));
+            TestUi.AnswerFileDialogs(() => css.btnNewCssFile.PerformClick(), Path.Combine(res, "keys.til"));
+            TestUi.AnswerFileDialogs(() => TestUi.Field<Button>(css, "btnBrowsePackedImg").PerformClick(), Path.Combine(res, "more.til"));
             Assert.Equal(new[] { "keys,1", "keys,2", "keys,3", "more,1", "more,2" }, Slices());
         }
 
@@ -210,9 +183,9 @@ namespace BiSkinCreator.Tests
             string path = Path.Combine(res, "closed.css");
             InModal(() => TestUi.Call(main, "mitemCssEditor_Click", null, EventArgs.Empty), editor =>
             {
-                AnswerFileDialogs(() => editor.btnLoadCssFile.PerformClick(), Path.Combine(res, "skin.css"));
+                TestUi.AnswerFileDialogs(() => editor.btnLoadCssFile.PerformClick(), Path.Combine(res, "skin.css"));
                 editor.dataGridViewCssStyles.Rows[1].Cells["colNormalColor"].Value = "FF00FF00";
-                asked = TestUi.AnswerMessageBoxes(() => AnswerFileDialogs(() => editor.Close(), path), "Yes");
+                asked = TestUi.AnswerMessageBoxes(() => TestUi.AnswerFileDialogs(() => editor.Close(), path), "Yes");
             });
 
             Assert.Contains(asked, t => t.Contains("是否要保存?"));

@@ -55,12 +55,11 @@ namespace BiSkinCreator.Tests
             if (error != null) throw error;
         }
 
-        // Types path into a folder or save dialog and clicks OK.
-        static void Answer(CommonDialog d, string path)
+        // Chooses path in a folder dialog and clicks OK.
+        static void Answer(FolderBrowserDialog d, string path)
         {
-            if (d is FileDialog) TestUi.Field<ComboBox>(d, "fileNameComboBox").Text = path;
-            else ((FolderBrowserDialog)d).SelectedPath = path;
-            TestUi.Field<Button>(d, d is FileDialog ? "openSaveButton" : "okButton").PerformClick();
+            d.SelectedPath = path;
+            TestUi.Field<Button>(d, "okButton").PerformClick();
         }
 
         // Clicks the first item of the context menu the handler shows; returns its text.
@@ -165,7 +164,7 @@ namespace BiSkinCreator.Tests
                 Choose(af.refLbCategory, "PANEL");
                 Cell(af.dgAttrList, "SIZE").Value = "320,130";
                 Assert.Single(TestUi.AnswerMessageBoxes(() => Click(af, "_btSave")));
-                TestUi.AnswerMessageBoxes(() => WhenShown<SaveFileDialog>(() => Click(af, "_btSaveAs"), d => Answer(d, c)));
+                TestUi.AnswerMessageBoxes(() => TestUi.AnswerFileDialogs(() => Click(af, "_btSaveAs"), c));
             }, kbd);
             string text = File.ReadAllText(a);
             Assert.Equal(original, File.ReadAllText(a + ".bak"));

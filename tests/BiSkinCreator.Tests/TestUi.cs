@@ -50,6 +50,33 @@ namespace BiSkinCreator.Tests
             return texts;
         }
 
+        /// <summary>Runs act while every file dialog that opens is given path and accepted (or
+        /// cancelled when it stays open).</summary>
+        public static void AnswerFileDialogs(Action act, string path)
+        {
+            HashSet<Form> answered = new HashSet<Form>();
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 50;
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "DialogForm").ToList())
+                    {
+                        List<Button> buttons = AllControls(form).OfType<Button>().ToList();
+                        if (!answered.Add(form))
+                        {
+                            buttons.First(b => b.Text == "Cancel").PerformClick();
+                            continue;
+                        }
+                        AllControls(form).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                        buttons.First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                    }
+                };
+                timer.Start();
+                act();
+            }
+        }
+
         // Mono's message box draws its text itself, from this field.
         static string GetMessageText(Form form)
         {
