@@ -51,9 +51,13 @@ namespace BiSkinCreator.Tests
         }
 
         /// <summary>Runs act while every file dialog that opens is given path and accepted (or
-        /// cancelled when it stays open).</summary>
+        /// cancelled when it stays open). The dialogs open in path's folder: Mono's opens in the
+        /// folder it remembers (~/.mono/mwf_config), or ~/Desktop when that is gone, and will not
+        /// close while that folder does not exist.</summary>
         public static void AnswerFileDialogs(Action act, string path)
         {
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue")
+                .Invoke(null, new object[] { "FileDialog", "LastFolder", Path.GetDirectoryName(path) });
             HashSet<Form> answered = new HashSet<Form>();
             using (Timer timer = new Timer())
             {
