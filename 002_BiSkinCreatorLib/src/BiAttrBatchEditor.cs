@@ -34,7 +34,7 @@ namespace BiSkinCreatorLib
 
             MaximizeBox = false;
 
-            // Starts checked, matching every row starting with the value 1.
+            // Starts checked, as every row does.
             _headerCheckBox.Checked = true;
             _headerCheckBox.CheckedChanged += new EventHandler(_headerCheckBox_CheckedChanged);
             // Added to the form itself. CellPainting moves it over the header cell of column 0.
@@ -67,11 +67,8 @@ namespace BiSkinCreatorLib
             {
                 row = new DataGridViewRow();
                 ck = new DataGridViewCheckBoxCell();
-                // Check states are stored as the ints 1 and 0. Other code compares their text with
-                // "0".
-                ck.Value = 1;
-                ck.TrueValue = 1;
-                ck.FalseValue = 0;
+                // Check states are stored as bools: Mono draws only a bool true as ticked.
+                ck.Value = true;
                 cell = new DataGridViewTextBoxCell();
                 cell.Value = _items[i].categoryName;
                 row.Cells.Add(ck);
@@ -86,8 +83,7 @@ namespace BiSkinCreatorLib
             if (e.ColumnIndex == 1 || e.RowIndex == -1)
                 return;
             DataGridViewRow row = this._gvKeys.Rows[e.RowIndex];
-            string t = row.Cells[0].Value.ToString() == "0" ? "1" : "0";
-            row.Cells[0].Value =Convert.ToInt32(t);
+            row.Cells[0].Value = !(bool)row.Cells[0].Value;
         }
 
         private void fillAttrPanel()
@@ -312,11 +308,11 @@ namespace BiSkinCreatorLib
                         }
                     }
 
-                    // Unchecked rows (value 0) keep their items as they are.
+                    // Unchecked rows (false) keep their items as they are.
                     for(j=0;j<this._items.Count;j++)
                     {
 
-                        if (!_gvKeys.Rows[j].Cells[0].Value.ToString().Equals("0"))
+                        if ((bool)_gvKeys.Rows[j].Cells[0].Value)
                         {
                             string abc = this._items[j].attrList[this._attrName].ToRawString();
                             // The stored value must be four comma-separated integers x,y,w,h.
@@ -420,9 +416,9 @@ namespace BiSkinCreatorLib
             for (int i = 0; i < this._items.Count; i++)
             {
                 if(flag)
-                    this._gvKeys.Rows[i].Cells[0].Value = 1;
+                    this._gvKeys.Rows[i].Cells[0].Value = true;
                 else
-                    this._gvKeys.Rows[i].Cells[0].Value = 0;
+                    this._gvKeys.Rows[i].Cells[0].Value = false;
             }
         }
     }

@@ -57,6 +57,13 @@ namespace BiSkinCreatorLib
                     n++;
                 }
             }
+            // The list is keyed by the new names, in the same order.
+            List<BiConfCategoryItem> catItems = new List<BiConfCategoryItem>(categoryList.Values);
+            categoryList.Clear();
+            foreach (BiConfCategoryItem catItem in catItems)
+            {
+                categoryList.Add(catItem.categoryName, catItem);
+            }
 
             //2.output conf text
             foreach (BiConfCategoryItem catItem in categoryList.Values)

@@ -46,7 +46,13 @@ namespace BiSkinCreatorLib
         }
         public virtual void OnRowHeaderMouseClick(BiConfCategoryItem key) { }
 
-        public virtual void OnCellValueChanged(int iIndex,BiConfCategoryItem catItem, BiAttrType attr) {}
+        /// <summary>
+        /// An edited attribute and its category become the file's own, so Save writes them.
+        /// </summary>
+        public virtual void OnCellValueChanged(int iIndex,BiConfCategoryItem catItem, BiAttrType attr) {
+            attr.belongTo = BiBelongTo.eSubFile;
+            catItem.belongTo = BiBelongTo.eSubFile;
+        }
 
         /// <summary>
         /// A new row belongs to the sub file and raises the linked count by one.
@@ -181,8 +187,7 @@ namespace BiSkinCreatorLib
         }
 
         public override void OnCellValueChanged(int iIndex, BiConfCategoryItem catItem, BiAttrType attr) {
-            attr.belongTo = BiBelongTo.eSubFile;
-            catItem.belongTo = BiBelongTo.eSubFile;
+            base.OnCellValueChanged(iIndex, catItem, attr);
             _keyboardForm.OnCellValueChanged(iIndex, catItem, attr);
         }
         public override void OnUserAddedRow(BiConfCategoryItem catItem) {

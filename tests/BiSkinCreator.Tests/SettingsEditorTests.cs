@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using BiSkinCreatorLib;
 using Xunit;
@@ -154,6 +155,32 @@ namespace BiSkinCreator.Tests
             });
         }
 
+        // Save renumbers the KEY rows; a row deleted after it still leaves the file and the view.
+        [Fact]
+        public void RowDeletedAfterRenumberingSaveLeavesTheViewAndTheFile()
+        {
+            Run("a.ini", (form, af) =>
+            {
+                BiCategoryDataGridView g = af.dgvCats;
+                Func<BiKeyLable[]> keys = () => TestUi.Field<BiKeyLable[]>(TestUi.Field<BiKeyBoardCantainer>(Kbd(form), "_panKeyboards").keyPan, "_arrKeys");
+                for (int i = 0; i < 2; i++)
+                {
+                    g.ClearSelection();
+                    g.Rows[0].Selected = true;
+                    TestUi.Call(g, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                    TestUi.AnswerMessageBoxes(() => Click(af, "_btSave"));
+                }
+                Assert.Empty(keys());
+                Assert.Empty(Cur(af).GetCatItemList("KEY"));
+                AddRow(g);
+                Assert.Equal("KEY3", Assert.Single(Cur(af).GetCatItemList("KEY")).categoryName);
+                TestUi.AnswerMessageBoxes(() => Click(af, "_btSave"));
+                string text = File.ReadAllText(Cur(af).fileName);
+                Assert.Contains("KEY_NUM=1\r\n", text);
+                Assert.Single(Regex.Matches(text, @"\[KEY\d+\]"));
+            });
+        }
+
         [Fact]
         public void SaveWritesOwnValuesAndKeepsBackupAndSaveAsWritesNewFile()
         {
@@ -217,6 +244,8 @@ namespace BiSkinCreator.Tests
                     new DataGridViewCellMouseEventArgs(col, -1, 0, 0, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0))), ed =>
                 {
                     TestUi.Call(ed, "_gvKeys_CellClick", null, new DataGridViewCellEventArgs(0, 1));
+                    // Mono draws a tick only for a bool true.
+                    Assert.Equal(new object[] { true, false }, TestUi.Field<DataGridView>(ed, "_gvKeys").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].FormattedValue));
                     TestUi.Field<Control>(ed, "_editPanel").Controls["xm"].Text = "5";
                     TestUi.Call(ed, "_btnOK_Click", null, EventArgs.Empty);
                     TestUi.Call(ed, "_btnCancel_Click", null, EventArgs.Empty);
@@ -227,9 +256,9 @@ namespace BiSkinCreator.Tests
         }
 
         [Fact]
-        public void CndDialogAddsIconRowAndRaisesIconNum()
+        public void CndDialogAddsIconRowAndRaisesIconNumAndSavesItsValues()
         {
-            string result = null;
+            string result = null, file = null;
             using (MainForm form = new MainForm())
             {
                 form.Show();
@@ -239,10 +268,15 @@ namespace BiSkinCreator.Tests
                     Choose(cnd.lbFileList, "cand.cnd");
                     AddRow(cnd.dgvCats);
                     result = Val(Cur(cnd), "CAND", "ICON_NUM") + " " + string.Join(",", Cur(cnd).GetCatItemList("ICON").Select(i => i.categoryName));
+                    cnd.dgvCats.Rows[1].Cells["PERSIST"].Value = "1";
+                    cnd.dgvCats.Rows[1].Cells["POS"].Value = "70,2";
+                    TestUi.AnswerMessageBoxes(() => Click(cnd, "_btSave"));
+                    file = Cur(cnd).fileName;
                     cnd.Close();
                 }), add => { Assert.Equal(".cnd", add._cbCategoryList.Text); add._btOK.PerformClick(); });
             }
             Assert.Equal("2 ICON1,ICON2", result);
+            Assert.Contains("[ICON2]\r\nPERSIST=1\r\nPOS=70,2\r\n", File.ReadAllText(file));
         }
 
         [Fact]
