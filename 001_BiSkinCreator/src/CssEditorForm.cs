@@ -395,8 +395,9 @@ namespace BiSkinCreator
         {
             // Under Mono a row typed into the grid's new row gets no RowsAdded and keeps none of
             // the values set on the new row, so it is named and filled here, keeping what was typed.
+            // SetValuesForStyle always sets FONT_CLEARTYPE, so a row without it is not filled yet.
             int k = e.Row.Index - 1;
-            if (k < 0 || dataGridViewCssStyles.Rows[k].Cells[0].Value != null)
+            if (k < 0 || dataGridViewCssStyles.Rows[k].Cells[4].Value != null)
                 return;
             DataGridViewRow row = dataGridViewCssStyles.Rows[k];
             object[] typed = new object[row.Cells.Count];

@@ -438,6 +438,10 @@ namespace BiSkinCreator
                 // 只允许编辑style,不允许添加删除style
                 _cssEditorForm.dataGridViewCssStyles.AllowUserToAddRows = false;
                 _cssEditorForm.dataGridViewCssStyles.AllowUserToDeleteRows = false;
+                foreach (string strItem in new string[] { "menuItemCssNewCss", "menuItemCssAddStyle", "menuItemCssDeleteStyle" })
+                {
+                    _cssEditorForm.dataGridViewCssStyles.ContextMenuStrip.Items[strItem].Enabled = false;
+                }
 
                 _cssEditorForm.Text += "    此模式下只允许编辑style,不允许添加删除style!如果要添加删除style,请从菜单\"窗口\"->\"CSS编辑\" 打开此窗口";
 			}

@@ -108,6 +108,23 @@ namespace BiSkinCreator.Tests
         }
 
         [Fact]
+        public void StyleTypedIntoTheNewRowAfterLoadIsFilledAndSaved()
+        {
+            css.Show();
+            TestUi.AnswerFileDialogs(() => css.btnLoadCssFile.PerformClick(), Path.Combine(res, "skin.css"));
+            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["colNormalColor"];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = "FF00FF00";
+            grid.NotifyCurrentCellDirty(true);
+            grid.EndEdit();
+            string path = Path.Combine(res, "typed.css");
+            TestUi.Call(css, "SaveToCssFile", path);
+            BiCssStyle style = Load(path)[3];
+            Assert.Equal("STYLE4 simsun", style.styleName + " " + style.fontName);
+            Assert.Equal(TestUi.Green, style.colorNormal);
+        }
+
+        [Fact]
         public void LoadedCssLosesTheStyleDeletedFromTheMenu()
         {
             css.Show();
@@ -156,8 +173,8 @@ namespace BiSkinCreator.Tests
             InModal(() => TestUi.Call(attr, "_btEditCss_Click", null, EventArgs.Empty), editor =>
             {
                 DataGridView g = editor.dataGridViewCssStyles;
-                add = g.AllowUserToAddRows;
-                delete = g.AllowUserToDeleteRows;
+                add = g.AllowUserToAddRows || g.ContextMenuStrip.Items["menuItemCssNewCss"].Enabled || g.ContextMenuStrip.Items["menuItemCssAddStyle"].Enabled;
+                delete = g.AllowUserToDeleteRows || g.ContextMenuStrip.Items["menuItemCssDeleteStyle"].Enabled;
                 names = g.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray();
                 g.Rows[0].Cells["colNormalImg"].Value = "keys,2";
                 Application.DoEvents();
