@@ -459,6 +459,7 @@ namespace BiSkinCreator
                     }
                     catch (Exception)
                     {
+                        curPreviewStyle.colorNormal = Color.Empty;
                     }
 
                     try
@@ -469,6 +470,7 @@ namespace BiSkinCreator
                     }
                     catch (Exception)
                     {
+                        curPreviewStyle.colorHighLight = Color.Empty;
                     }
 
                     try
@@ -479,6 +481,7 @@ namespace BiSkinCreator
                     }
                     catch (Exception)
                     {
+                        curPreviewStyle.colorBorder = Color.Empty;
                     }
                     
                     int.TryParse((string)row.Cells[8].Value, out curPreviewStyle.borderSize);
@@ -516,6 +519,14 @@ namespace BiSkinCreator
                         curPreviewStyle.refSliceNameHighLight = null;
                     }
 
+                    // The previous preview's font, brush and pen are released before new ones
+                    // are made.
+                    if (curPreviewStyle.font != null)
+                    {
+                        curPreviewStyle.font.Dispose();
+                        curPreviewStyle.brush.Dispose();
+                        curPreviewStyle.penBorder.Dispose();
+                    }
                     // Font size is in pixels, not points, to match GraphicsUnit.Pixel.
                     curPreviewStyle.font = new Font(curPreviewStyle.fontName,
                         curPreviewStyle.fontSize, FontStyle.Regular, GraphicsUnit.Pixel);

@@ -45,12 +45,11 @@ namespace BiSkinCreator
                         // Trim strips every leading and trailing bracket, so "[[a]]" becomes "a".
                         mainKey = text.Trim("[]".ToCharArray()); // 去掉数据首末的[]只留中间的为GroupKet
                     }
-                    else if (text != null && text != "" && tSubKey != null) // 此行为子键及其值
+                    else if (text != null && text.Contains("=") && tSubKey != null) // 此行为子键及其值
                     {
-                        string[] stringList = text.Split("=".ToCharArray()); // stringList[0]为子键 [1]为子键的值
-                        // Only the first '=' separates key from value; a value containing '='
-                        // keeps just its first part, and a line with no '=' throws
-                        // IndexOutOfRangeException.
+                        string[] stringList = text.Split("=".ToCharArray(), 2); // stringList[0]为子键 [1]为子键的值
+                        // Only the first '=' separates key from value, so a value may contain '='.
+                        // A line with no '=', such as a comment, is skipped.
                         tSubKey.subKeys[stringList[0].Trim()] = stringList[1].Trim(); // 字典 键=值
                     }
                 }

@@ -350,6 +350,7 @@ namespace BiSkinCreator
             if (addForm._cbCategoryList.Items.Count < 1)
             {
                 MessageBox.Show("没有可用的配置文件信息");
+                addForm.Dispose();
                 return;
             }
 
@@ -359,10 +360,12 @@ namespace BiSkinCreator
             addForm._cbCategoryList.DropDownStyle = ComboBoxStyle.DropDownList;
             if (addForm.ShowDialog() != DialogResult.OK)
             {
+                addForm.Dispose();
                 return;
             }
 
             string strCategory = addForm._cbCategoryList.Items[addForm._cbCategoryList.SelectedIndex].ToString();
+            addForm.Dispose();
 
             AttrForm attrForm = new AttrForm(strCategory);
             // The standalone editor has no stylesheet button, so the style editor can be opened
@@ -374,6 +377,7 @@ namespace BiSkinCreator
             attrForm.refOpProxy = BiOperationProxy.CreateOpProxy(strCategory);
 
             attrForm.ShowDialog();
+            attrForm.Dispose();
         }
 		    
     }

@@ -116,6 +116,7 @@ namespace BiSkinCreator.Tests
 
             sources["yellow"] = MakePng("yellow", 60, 10, Color.Yellow);
             string til2 = Path.Combine(dir, "second.til");
+            File.WriteAllText(til, File.ReadAllText(til).Replace("[green]\r\n", "[green]\r\n; the green one\r\n"));
             using (ImgPackerForm form = new ImgPackerForm())
             {
                 form.OpenTil(til);
@@ -183,6 +184,13 @@ namespace BiSkinCreator.Tests
 
             Assert.Equal(0, packing.getWidth());
             Assert.Equal(0, packing.getHeight());
+
+            // the first slice is checked too
+            packing = new PackingRect.PackingRect(40, 40, new List<ImgSliceInfo> { Slice(50, 10), Slice(10, 10) });
+            Assert.Equal(0, packing.getWidth());
+
+            packing = new PackingRect.PackingRect(40, 40, new List<ImgSliceInfo>());
+            Assert.Equal(0, packing.getArea());
         }
     }
 }

@@ -170,11 +170,13 @@ namespace BiSkinCreator.Tests
             css.LoadBiImgSliceInfo();
             css.loadMode = false;
             MouseEventArgs m = new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0);
+            // STYLE3's blue border is not kept for STYLE2, which has none
+            TestUi.Call(css, "dataGridViewCssStyles_RowHeaderMouseDoubleClick", css.dataGridViewCssStyles, new DataGridViewCellMouseEventArgs(-1, 2, 5, 5, m));
             TestUi.Call(css, "dataGridViewCssStyles_RowHeaderMouseDoubleClick", css.dataGridViewCssStyles, new DataGridViewCellMouseEventArgs(-1, 1, 5, 5, m));
             Label preview = TestUi.Field<Label>(css, "labelPreviewStyle");
             Bitmap bmp = new Bitmap(preview.Width, preview.Height);
             preview.DrawToBitmap(bmp, new Rectangle(Point.Empty, preview.Size));
-            AssertPixels(bmp, TestUi.Green, preview.Width / 2, preview.Height / 2, 20, 20);
+            AssertPixels(bmp, TestUi.Green, preview.Width / 2, preview.Height / 2, 20, 20, 0, preview.Height / 2);
             css.Dispose();
         }
     }

@@ -10,7 +10,7 @@ namespace BiSkinCreator.PackingRect
 	public class PackingRect {
 		private int mWidth;
 		private int mHeight;
-		public List<ImgSliceInfo> pngs;
+		public List<ImgSliceInfo> pngs = new List<ImgSliceInfo>();
 		public List<ImgSliceInfo> mPngs;
 
 		public List<Corner> corners = new List<Corner>();
@@ -92,8 +92,11 @@ namespace BiSkinCreator.PackingRect
 		/// </summary>
 		private bool putIn(ImgSliceInfo png) {
 			//第一个图片
-			if (pngs == null) {
-				pngs = new List<ImgSliceInfo>();
+			if (pngs.Count == 0) {
+				// It too must fit inside the box.
+				if (png.rect.getWidth() > mWidth || png.rect.getHeight() > mHeight) {
+					return false;
+				}
 				pngs.Add(png);
 				png.rect.setStartP(new Point(0, 0));
 
@@ -241,19 +244,28 @@ namespace BiSkinCreator.PackingRect
 				for (int j = i + 1; j < corners.Count; j++) {
 					Corner dst = corners[j];
 
+					// After a removal the indexes step back, so no corner is skipped and a
+					// removed src stops comparing.
 					if (src.getPoint().getX() == dst.getPoint().getX()) {
 						if (src.getPoint().getY() < dst.getPoint().getY()) {
 							corners.Remove(dst);
+							j--;
+							continue;
 						} else {
 							corners.Remove(src);
+							i--;
+							break;
 						}
 					}
 
 					if (src.getPoint().getY() == dst.getPoint().getY()) {
 						if (src.getPoint().getX() < dst.getPoint().getX()) {
 							corners.Remove(dst);
+							j--;
 						} else {
 							corners.Remove(src);
+							i--;
+							break;
 						}
 					}
 				}
