@@ -467,7 +467,9 @@ namespace BiSkinCreatorLib
 			InitControls();
 			this._btSelectConfDir.Enabled = false;
 			this._lbFileList.strFileType = System.IO.Path.GetExtension(strFile);
-			this._edtCssFileName.Text = System.IO.Path.GetDirectoryName(strCssFile);
+			this._lbStyleList.SelectedIndexChanged += new System.EventHandler(this._lbStyleList_SelectedIndexChanged);
+			this._labPrevview.Paint += new PaintEventHandler(this._labPrevview_Paint);
+			this._edtCssFileName.Text = strCssFile;
 		}
 		
 		/// <summary>获取操作代理。</summary> 
@@ -647,8 +649,9 @@ namespace BiSkinCreatorLib
 				string strSymbol = cs.styleName.Substring(5);
 				this._styleList.Add(strSymbol, strSymbol);
 			}
-			// _refOpProxy must be set before any style is loaded, or this throws.
-			this._refOpProxy.OnStyleListChanged(this);
+			// Styles loaded before a proxy is set, as by the second constructor, tell no proxy.
+			if(_refOpProxy != null)
+				this._refOpProxy.OnStyleListChanged(this);
 		}		
 
 		/// <summary>添加文件的按钮单击事件。</summary> 

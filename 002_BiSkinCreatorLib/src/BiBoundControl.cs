@@ -147,13 +147,13 @@ namespace BiSkinCreatorLib
         }
 
         /// <summary>
-        /// Dragging needs Ctrl+Shift plus the left button; all selected sibling labels move by the
-        /// same offset from the press point.
+        /// Dragging needs Ctrl+Shift plus the left button, on an element whose mouse moving is on;
+        /// all selected sibling labels move by the same offset from the press point.
         /// </summary>
         private void Control_MouseMove(object sender, MouseEventArgs e)
         {
             bool res = (Control.ModifierKeys & Keys.Control) == Keys.Control && (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
-            if (res && e.Button == MouseButtons.Left)
+            if (res && e.Button == MouseButtons.Left && _bCanMoveByMouse)
             {
                 foreach (Control ctrl in _refCtrl.Parent.Controls)
                 {

@@ -52,13 +52,15 @@ namespace BiSkinCreatorLib {
             BiKeyLable.DrawStyle(this,
                 g, _attrForm, _backStyle + "", true);
 
-            for (int i = 0; i < _arrRects.Length; i++) {
+            // Drawn last to first, so the first icon ends on top.
+            for (int i = _arrRects.Length - 1; i >= 0; i--) {
                 Rectangle rect = _arrRects[i];
                 BiKeyLable.DrawStyle(_arrRects[i],
                     g, _attrForm, _arrStyles[i].Key + "", true);
                 BiKeyLable.DrawStyle(_arrRects[i],
                     g, _attrForm, _arrStyles[i].Value + "", false);
             }
+            g.Dispose();
             return _candImg;
         }
 
@@ -68,6 +70,7 @@ namespace BiSkinCreatorLib {
         /// <param name="item"></param>
         public void SetCand(Size panelSize, BiConfFileItem item, BiAttrForm _attr) {
             // Clear the cache first so the next draw reflects the new settings.
+            if (_candImg != null) _candImg.Dispose();
             _candImg = null;
             this.Controls.Clear();
             _item = item;

@@ -280,7 +280,15 @@ namespace BiSkinCreatorLib
                     {
                         continue;
                     }
-                    attrItem.Value = subKeys[attrItem.typeInfo.strAttrName].strVal;
+                    // A value the attribute rejects falls back to its default, as in AddAttrItem.
+                    try
+                    {
+                        attrItem.Value = subKeys[attrItem.typeInfo.strAttrName].strVal;
+                    }
+                    catch (ArgumentException)
+                    {
+                        attrItem.Value = attrItem.DefaultValue();
+                    }
                     attrItem.strDesc = subKeys[attrItem.typeInfo.strAttrName].strDesc;
                     attrItem.belongTo = belongTo;
                 }

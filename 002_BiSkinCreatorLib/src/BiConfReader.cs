@@ -85,9 +85,9 @@ namespace BiSkinCreatorLib
                             rawAttr.strVal = strLine.Substring(iPos + 1).Trim();
                             rawAttr.strDesc = strComment;
                             strComment = null;
-                            // A key before any section makes cSubKeyList null here, and the
-                            // NullReferenceException is not caught by this handler.
-                            cSubKeyList.Add(strAttrKey, rawAttr);
+                            // A key before any section belongs to none and is skipped.
+                            if (cSubKeyList != null)
+                                cSubKeyList.Add(strAttrKey, rawAttr);
                         }
                         catch (ArgumentException e)
                         {

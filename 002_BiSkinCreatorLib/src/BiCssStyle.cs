@@ -199,7 +199,7 @@ namespace BiSkinCreatorLib
             catch (Exception e)
             {
                 MessageBox.Show(path + "\n" + e.Message + "\n点击确定后程序将退出!");
-                System.Environment.Exit(0);
+                System.Environment.Exit(1);
             }
         }
     }

@@ -56,7 +56,8 @@ namespace BiSkinCreatorLib {
 		}
 
 		/// <summary>
-		/// Enter commits the text; an empty text removes the item instead, and so does Esc.
+		/// Enter commits the text, and an empty text removes the item instead; Esc cancels, and
+		/// removes an item that is still empty.
 		/// </summary>
 		protected void OnTextBoxKeyPress(object sender, KeyPressEventArgs e) {
 			if (e.KeyChar == '\r') {
@@ -67,10 +68,10 @@ namespace BiSkinCreatorLib {
 					this.Items.RemoveAt(base.SelectedIndex);
 				}
 			}
-			//在文本框按Esc键,则认为是取消,文本框为空时清掉该项
+			//在文本框按Esc键,则认为是取消,项为空时清掉该项
 			if (e.KeyChar == 27) {
                 _edtBox.Visible = false;
-				if (_edtBox.Text == "") {
+				if (base.Items[base.SelectedIndex].ToString() == "") {
 					this.Items.RemoveAt(base.SelectedIndex);
 				}
 			}

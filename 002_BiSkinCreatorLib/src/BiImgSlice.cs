@@ -53,10 +53,9 @@ namespace BiSkinCreatorLib
                         {
                             if (line == "[GLOBAL]")
                             {
-                                line = reader.ReadLine();
-                                // Scans forward to the USE_ALPHA line. The lines skipped are
-                                // consumed, so a section header met before it is lost.
-                                while (((line == null || line == "" || !line.StartsWith("USE_ALPHA=")) && !reader.EndOfStream))
+                                // Scans forward to the USE_ALPHA line, stopping before the next
+                                // section header so that it is read as usual.
+                                while (!line.StartsWith("USE_ALPHA=") && !reader.EndOfStream && reader.Peek() != '[')
                                 {
                                     line = reader.ReadLine();
                                 }
@@ -85,19 +84,19 @@ namespace BiSkinCreatorLib
                             
                             if (line.StartsWith("SOURCE_RECT="))
                             {
-                                // Splitting on both comma and space leaves empty entries for "1,
-                                // 2", so val[1] is "" and int.Parse throws, ending the program.
-                                val = line.Substring("SOURCE_RECT=".Length).Split(", ".ToCharArray());
+                                // Split on both comma and space; the empty entries that "1, 2"
+                                // would leave are dropped.
+                                val = line.Substring("SOURCE_RECT=".Length).Split(", ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                                 iType = 1;
                             }
                             else if (line.StartsWith("INNER_RECT="))
                             {
-                                val = line.Substring("INNER_RECT=".Length).Split(", ".ToCharArray());
+                                val = line.Substring("INNER_RECT=".Length).Split(", ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                                 iType = 2;
                             }
                             else if (line.StartsWith("SCALE="))
                             {
-                                val = line.Substring("SCALE=".Length).Split(", ".ToCharArray());
+                                val = line.Substring("SCALE=".Length).Split(", ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                                 iType = 3;
                             }
                             
@@ -164,7 +163,7 @@ namespace BiSkinCreatorLib
             {
                 // Any error while parsing, including a bad number, ends the process.
                 System.Windows.Forms.MessageBox.Show(ex.Message+"\n点击确定后程序将退出!");
-                Environment.Exit(0);
+                Environment.Exit(1);
             }
 
             return slices;

@@ -64,8 +64,8 @@ namespace BiSkinCreatorLib {
         private void refLbCategory_MouseClick(object sender,MouseEventArgs e){
             BiConfCategoryItem confCat = refOpProxy.attrForm.refLbCategory.SelectedItem as BiConfCategoryItem;
             // Only a right click on a selected category opens the menu, and only when gen.ini
-            // marks that category as belonging to a subfile.
-            if (e.Button != MouseButtons.Right || confCat == null) return;
+            // exists and marks that category as belonging to a subfile.
+            if (e.Button != MouseButtons.Right || confCat == null || this.GenFileItem == null) return;
             if (this.GenFileItem.categoryList == null) { this.GenFileItem.LoadConfFile(); }
             var genConfCat = this.GenFileItem.categoryList[confCat.categoryName];
             if (genConfCat.belongTo == BiBelongTo.eSubFile) {
@@ -189,8 +189,8 @@ namespace BiSkinCreatorLib {
         }
 	
         private void OnSizeChanged(object sender,EventArgs e){
-            Rectangle tmpBounds = this.Bounds;
-            // The keyboard container fills the form from the origin.
+            Rectangle tmpBounds = this.ClientRectangle;
+            // The keyboard container fills the form's client area from the origin.
             tmpBounds.X = tmpBounds.Y = 0;
             this._panKeyboards.Bounds =tmpBounds;
         }

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Collections.Generic;
+using System.Linq;
 
 
 
@@ -71,6 +72,8 @@ namespace BiSkinCreatorLib
             foreach (BiKeyLable lBox in _arrKeys) { lBox.DrawStyles(bmpG); }
 
             g.DrawImage(bmp, drawRect);
+            bmpG.Dispose();
+            bmp.Dispose();
 
             keyBoardCantainer.DrawCandAndList(g, this);
         }
@@ -146,7 +149,12 @@ namespace BiSkinCreatorLib
         {
             if (_arrKeys == null) { return; }
             _proxy = null;
-            // The key labels and their handle controls are removed together.
+            // The key labels and their handle controls are removed together and released; the
+            // list and candidate panels are kept for the next keyboard.
+            foreach (Control c in Controls.Cast<Control>().ToArray())
+            {
+                if (!(c is BiListPanel || c is BiCandPanel)) { c.Dispose(); }
+            }
             Controls.Clear();
 
             _arrKeys = null;

@@ -47,8 +47,11 @@ namespace BiSkinCreatorLib {
 				// VALUES may hold fewer words than there are cells; the extra cells are drawn
 				// blank.
 				string s = i < _values.Length ? _values[i] : "";
-                g.DrawString(s, new Font("", 12), new SolidBrush(Color.Gray), new PointF(rects[i].X + rects[i].Width / 3, rects[i].Y + rects[i].Height/4));
+                using (Font font = new Font("", 12))
+                using (SolidBrush brush = new SolidBrush(Color.Gray))
+                    g.DrawString(s, font, brush, new PointF(rects[i].X + rects[i].Width / 3, rects[i].Y + rects[i].Height/4));
 			}
+			g.Dispose();
 
 			return _listImg;
 		}
@@ -84,6 +87,7 @@ namespace BiSkinCreatorLib {
 		/// Clears the cached image first so the next DrawList repaints with the new item's styles.
 		/// </summary>
 		public Size SetList(BiConfCategoryItem item, BiAttrForm _attr) {
+            if (_listImg != null) _listImg.Dispose();
             _listImg = null;
 			Controls.Clear();
 

@@ -17,9 +17,8 @@ namespace BiSkinCreatorLib {
             if(Controls.Count == 1)
             {
                 Control c = Controls[0];
-                // Bounds is in the parent's coordinates, so a container not at the origin of its
-                // parent gives the child that same offset.
-                Rectangle rct = Bounds;
+                // The child fills the client area, inside any border.
+                Rectangle rct = ClientRectangle;
                 rct.X = 1;
                 rct.Y = 0;
                 rct.Width -= 1;

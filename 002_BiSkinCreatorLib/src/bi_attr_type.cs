@@ -252,6 +252,10 @@ namespace BiSkinCreatorLib {
             foreach (string strVal in enumDesc.strEnums.Values) {
                 combCell.Items.Add(strVal);
             }
+            // The no-value marker is offered too, so a fresh attribute's cell holds one of its items.
+            if (_val.Contains(s_strINVALID)) {
+                combCell.Items.Add(_val);
+            }
             combCell.Value = this.ToString();
             combCell.Tag = this;
             _refCell = combCell;
@@ -373,6 +377,9 @@ namespace BiSkinCreatorLib {
             return combCell;
         }
         public override Control CreateControl() {
+            if (_styleList == null) {
+                return base.CreateControl();
+            }
             ComboBox comb = new ComboBox();
             BiXmlAttrItemDescEnum enumDesc = (BiXmlAttrItemDescEnum)this.typeInfo.strDescVal;
             foreach (string strVal in _styleList.Values) {

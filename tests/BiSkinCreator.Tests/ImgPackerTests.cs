@@ -156,6 +156,23 @@ namespace BiSkinCreator.Tests
         }
 
         [Fact]
+        public void SliceFileWithSpacedRectsAndNoUseAlphaLoads()
+        {
+            MakePng("s", 30, 20, Color.Red);
+            string til = Path.Combine(dir, "s.til");
+            File.WriteAllText(til, "[GLOBAL]\r\nX=1\r\n[a]\r\nSOURCE_RECT=0, 0, 10, 20\r\n[b]\r\nSOURCE_RECT=10,0,20,20\r\nSCALE=1, 0, 1, 0, 1\r\n");
+            int useAlpha = 0;
+            string name;
+            Image sheet;
+            List<BiImgSlice> slices = null;
+            Assert.Empty(TestUi.AnswerMessageBoxes(() => slices = BiImgSlice.LoadSlices(til, true, out useAlpha, out name, out sheet)));
+            Assert.Equal(-1, useAlpha);
+            Assert.Equal(new[] { "a", "b" }, slices.Select(s => s.name));
+            Assert.Equal(new Rectangle(0, 0, 10, 20), slices[0].srcRect);
+            Assert.Equal(new[] { true, false, true, false, true }, slices[1].scales);
+        }
+
+        [Fact]
         public void PackingRectPlacesWithoutOverlapAndShrinks()
         {
             var list = new List<ImgSliceInfo> { Slice(30, 20), Slice(20, 20), Slice(10, 10), Slice(10, 5) };

@@ -104,6 +104,10 @@ namespace BiSkinCreator.Tests
             bmp = Draw(box, g => box.DrawCandAndList(g, box));
             AssertPixels(bmp, TestUi.Green, panel.Left + 100, panel.Top - 15);
             AssertPixels(bmp, TestUi.Blue, panel.Left + 15, panel.Top - 15);
+
+            // another file's keyboard releases the old keys
+            attr.lbFileList.SelectedIndex = attr.lbFileList.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "b.ini");
+            Assert.All(keys, k => Assert.True(k.IsDisposed));
         }
 
         [Fact]

@@ -119,6 +119,25 @@ namespace BiSkinCreator.Tests
         }
 
         [Fact]
+        public void FileAndStyleFileEditorListsStylesWithPreview()
+        {
+            string kbd = TestUi.MakeSkin();
+            using (AttrForm af = new AttrForm(Path.Combine(kbd, "a.ini"), Path.Combine(kbd, "..", "res", "skin.css")))
+            {
+                af.Show();
+                ListBox styles = TestUi.Field<ListBox>(af, "_lbStyleList");
+                Assert.Equal(3, styles.Items.Count);
+                styles.SelectedIndex = 1;
+                Label preview = TestUi.Field<Label>(af, "_labPrevview");
+                using (Bitmap bmp = new Bitmap(preview.Width, preview.Height))
+                {
+                    preview.DrawToBitmap(bmp, new Rectangle(Point.Empty, preview.Size));
+                    Assert.Equal(TestUi.Green, bmp.GetPixel(preview.Width / 2, preview.Height / 2));
+                }
+            }
+        }
+
+        [Fact]
         public void ChosenFileListsCategoriesAndKeepsValidEdits()
         {
             Run("a.ini", (form, af) =>
@@ -230,6 +249,14 @@ namespace BiSkinCreator.Tests
                 }
                 Assert.Equal(new[] { "从gen.in继承 0,0 0,0 eSubFile", "删除 [None] [None] eDefualt" }, seen);
                 Assert.Equal("LIST", af.refLbCategory.SelectedItem.ToString());
+
+                // a folder without gen.ini offers no menu
+                string kbd = TestUi.MakeSkin();
+                File.Delete(Path.Combine(kbd, "gen.ini"));
+                af.SetConfDir(kbd);
+                Choose(af.lbFileList, "b.ini");
+                Choose(af.refLbCategory, "LIST");
+                TestUi.Call(Kbd(form), "refLbCategory_MouseClick", af.refLbCategory, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
             });
         }
 
@@ -283,10 +310,10 @@ namespace BiSkinCreator.Tests
         public void ReaderKeepsCommentsAsDescriptionsAndReportsBadLines()
         {
             string file = Path.Combine(TestUi.TempDir(), "r.ini");
-            File.WriteAllText(file, "; c\r\n[A]\r\n K = 1 \r\n;d\r\nL=x=y\r\nM\uFF1D2\r\nK=3\r\n");
+            File.WriteAllText(file, "Z=0\r\n; c\r\n[A]\r\n K = 1 \r\n;d\r\nL=x=y\r\nM\uFF1D2\r\nK=3\r\n");
             BiConfMainKeyList list = null;
             Assert.Equal(2, TestUi.AnswerMessageBoxes(() => list = BiConfReader.Load(file)).Count);
-            BiConfAttrSubKeyList keys = list["A"];
+            BiConfAttrSubKeyList keys = Assert.Single(list).Value;
             Assert.Equal("; c K L 1 ;d x=y", string.Join(" ", keys.strDesc, string.Join(" ", keys.Keys), keys["K"].strVal, keys["L"].strDesc, keys["L"].strVal));
         }
 
@@ -296,9 +323,10 @@ namespace BiSkinCreator.Tests
             string kbd = TestUi.MakeSkin(), saved = Path.Combine(kbd, "s.ini");
             BiConfMgr.IniTypeInfo();
             BiConfFileItem.genIniMainKeyList = BiConfReader.Load(Path.Combine(kbd, "gen.ini"));
+            File.AppendAllText(Path.Combine(kbd, "b.ini"), "POS_TYPE=x\r\n");
             BiConfFileItem b = new BiConfFileItem(null) { fileName = Path.Combine(kbd, "b.ini") };
             b.LoadConfFile();
-            Assert.Equal("1 2 eGen [None] eDefualt", string.Join(" ", Val(b, "PANEL", "KEY_NUM"), Val(b, "PANEL", "BACK_STYLE"),
+            Assert.Equal("[None] 1 2 eGen [None] eDefualt", string.Join(" ", Val(b, "KEY1", "POS_TYPE"), Val(b, "PANEL", "KEY_NUM"), Val(b, "PANEL", "BACK_STYLE"),
                 b.categoryList["PANEL"].attrList["BACK_STYLE"].belongTo, Val(b, "LIST", "POS"), b.categoryList["LIST"].belongTo));
             TestUi.AnswerMessageBoxes(() => b.Save(saved, BiOperationProxy.CreateOpProxy(".ini")));
             Assert.Equal("[PANEL]\r\nSIZE=300,120\r\nKEY_NUM=1\r\n\r\n[KEY1]\r\nVIEW_RECT=10,10,40,30\r\nSHOW=C\r\n\r\n", File.ReadAllText(saved).TrimStart('\uFEFF'));
