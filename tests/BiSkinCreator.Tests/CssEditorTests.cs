@@ -62,15 +62,6 @@ namespace BiSkinCreator.Tests
 
         string[] Slices() => TestUi.Field<ListBox>(css, "listBoxSliceList").Items.Cast<string>().ToArray();
 
-        static Color Pixel(Control c, int x, int y)
-        {
-            using (Bitmap bmp = new Bitmap(c.Width, c.Height))
-            {
-                c.DrawToBitmap(bmp, new Rectangle(Point.Empty, c.Size));
-                return bmp.GetPixel(x, y);
-            }
-        }
-
         static List<BiCssStyle> Load(string path)
         {
             List<BiCssStyle> styles;
@@ -86,7 +77,7 @@ namespace BiSkinCreator.Tests
             css.Show();
             TestUi.AnswerFileDialogs(() => css.btnNewCssFile.PerformClick(), Path.Combine(res, "keys.til"));
             Assert.Equal(new[] { "keys,1", "keys,2", "keys,3" }, Slices());
-            Assert.Equal(TestUi.Red, Pixel(TestUi.Field<PictureBox>(css, "pictureBox1"), 10, 10));
+            Assert.Equal(TestUi.Red, TestUi.Pixel(TestUi.Field<PictureBox>(css, "pictureBox1"), 10, 10));
 
             grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["colNormalColor"];
             grid.BeginEdit(true);
@@ -165,7 +156,7 @@ namespace BiSkinCreator.Tests
             attr.lbFileList.SelectedIndex = attr.lbFileList.Items.Cast<object>().ToList().FindIndex(o => o.ToString() == "a.ini");
             main.Show();
             Application.DoEvents();
-            Assert.Equal(TestUi.Red, Pixel(keyA(), 20, 3));
+            Assert.Equal(TestUi.Red, TestUi.Pixel(keyA(), 20, 3));
 
             bool add = true, delete = true;
             string[] names = null;
@@ -178,9 +169,9 @@ namespace BiSkinCreator.Tests
                 names = g.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray();
                 g.Rows[0].Cells["colNormalImg"].Value = "keys,2";
                 Application.DoEvents();
-                key = Pixel(keyA(), 20, 3);
+                key = TestUi.Pixel(keyA(), 20, 3);
                 styleList.SelectedIndex = 0;
-                style = Pixel(preview, 2, preview.Height / 2);
+                style = TestUi.Pixel(preview, 2, preview.Height / 2);
                 TestUi.Field<Button>(editor, "btnSaveCssFile").PerformClick();
             });
 

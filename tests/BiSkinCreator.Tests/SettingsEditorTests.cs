@@ -129,11 +129,7 @@ namespace BiSkinCreator.Tests
                 Assert.Equal(3, styles.Items.Count);
                 styles.SelectedIndex = 1;
                 Label preview = TestUi.Field<Label>(af, "_labPrevview");
-                using (Bitmap bmp = new Bitmap(preview.Width, preview.Height))
-                {
-                    preview.DrawToBitmap(bmp, new Rectangle(Point.Empty, preview.Size));
-                    Assert.Equal(TestUi.Green, bmp.GetPixel(preview.Width / 2, preview.Height / 2));
-                }
+                Assert.Equal(TestUi.Green, TestUi.Pixel(preview, preview.Width / 2, preview.Height / 2));
             }
         }
 

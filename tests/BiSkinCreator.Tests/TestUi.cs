@@ -134,6 +134,15 @@ namespace BiSkinCreator.Tests
             throw new ArgumentException(name);
         }
 
+        public static Color Pixel(Control c, int x, int y)
+        {
+            using (Bitmap bmp = new Bitmap(c.Width, c.Height))
+            {
+                c.DrawToBitmap(bmp, new Rectangle(Point.Empty, c.Size));
+                return bmp.GetPixel(x, y);
+            }
+        }
+
         public static string TempDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "biskin-" + Guid.NewGuid().ToString("N"));
