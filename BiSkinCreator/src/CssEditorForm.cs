@@ -26,7 +26,7 @@ namespace BiSkinCreator
         private int curSliceSelectedForPreview;	//预览切片选择框的当前值
         private string strPreviewSliceName;	//预览引用图片的名称
         private int idxSlicePreviewImg;		//预览引用图片的索引index
-        private Image BiImgSlicePreview;	//预览图片控件的图片原始大小
+        private Image previewPackedImg;	//预览切片所在的合并图片
         private Rectangle rectPreviewDest;	//预览图片的目标rect
         private BiCssStyle curPreviewStyle;	//预览的当前Style
 
@@ -35,7 +35,7 @@ namespace BiSkinCreator
         private bool _bEditMode;
 
         //数据被修改的标记
-        private bool _bSave;
+        private bool _bModified;
 
 
         #region 构造函数
@@ -107,7 +107,7 @@ namespace BiSkinCreator
             GetImgIndexByName((string)listBoxSliceList.Items[curSliceSelectedForPreview],
                 out strPreviewSliceName, out idxSlicePreviewImg);
 
-            BiImgSlicePreview = _dictImgPacked[strPreviewSliceName];
+            previewPackedImg = _dictImgPacked[strPreviewSliceName];
 
             // List items are numbered from 1 ("name,1" is the first slice), so the stored index is
             // one higher than the list position.
@@ -136,11 +136,11 @@ namespace BiSkinCreator
         #endregion
 
         #region StyleList的相关处理
-        private void UpdateStyleImgList(int k)
+        private void UpdateStyleImgList(int rowIndex)
         {
             if (listBoxSliceList.Items.Count > 0)
             {
-                DataGridViewRow row = dataGridViewCssStyles.Rows[k];
+                DataGridViewRow row = dataGridViewCssStyles.Rows[rowIndex];
                 // The two image combo boxes are found by position, so NM_IMG and HL_IMG must stay
                 // the last two grid columns.
                 DataGridViewComboBoxCell normalCombox = (DataGridViewComboBoxCell)(row.Cells[row.Cells.Count - 2]);
@@ -181,7 +181,7 @@ namespace BiSkinCreator
             if (_styleList == null)
                 return;
 
-            var tmp = attrForm;
+            var savedAttrForm = attrForm;
             // attrForm is cleared while rows are filled so CellValueChanged skips UpdateStyle for
             // every cell written; it is restored afterwards.
             attrForm = null;
@@ -214,7 +214,7 @@ namespace BiSkinCreator
                 SetValuesForStyle(dataGridViewCssStyles.Rows.Count - 2, values);
             }
 
-            attrForm = tmp;
+            attrForm = savedAttrForm;
         }
         #endregion
 
@@ -255,7 +255,7 @@ namespace BiSkinCreator
 
             if ((DialogResult.OK == dlg.ShowDialog(this)))
             {
-                _bSave = true;
+                _bModified = true;
                 textBoxPackedImgPath.Text = dlg.FileName;
 
                 string imgSliceName = null;
@@ -303,10 +303,10 @@ namespace BiSkinCreator
 
         private void pictureBox1_Paint(object sender, PaintEventArgs e)
         {
-            if (BiImgSlicePreview == null)
+            if (previewPackedImg == null)
                 return;
             Graphics g = e.Graphics;
-            g.DrawImage(BiImgSlicePreview, rectPreviewDest, 
+            g.DrawImage(previewPackedImg, rectPreviewDest, 
                 _dictBiImgSlice[strPreviewSliceName][idxSlicePreviewImg - 1].srcRect,
                 GraphicsUnit.Pixel);
         }
@@ -325,7 +325,7 @@ namespace BiSkinCreator
                 {
                     // Skips the five-letter "STYLE" prefix; a name such as "STYLE7" gives 7, so
                     // the next name is STYLE8. Names that do not parse are ignored.
-                    int cur = int.Parse(row.Cells[0].Value.ToString().Substring(5));
+                    int cur = int.Parse(row.Cells[SGD_NAME].Value.ToString().Substring(5));
 
                     if (max <= cur) max = cur + 1;
                 }
@@ -346,39 +346,39 @@ namespace BiSkinCreator
 
             if (values == null)
             {
-                row.Cells[0].Value = string.Format("STYLE{0}", this.GetNextIndex());
-                row.Cells[1].Value = "simsun";
-                row.Cells[2].Value = "";
-                row.Cells[3].Value = "";
-                ((DataGridViewCheckBoxCell)row.Cells[4]).Value = false;
-                row.Cells[5].Value = "";
-                row.Cells[6].Value = "";
-                row.Cells[7].Value = "";
-                row.Cells[8].Value = "";
+                row.Cells[SGD_NAME].Value = string.Format("STYLE{0}", this.GetNextIndex());
+                row.Cells[SGD_FONT_NAME].Value = "simsun";
+                row.Cells[SGD_FONT_SIZE].Value = "";
+                row.Cells[SGD_FONT_WEIGHT].Value = "";
+                ((DataGridViewCheckBoxCell)row.Cells[SGD_FONT_CLEARTYPE]).Value = false;
+                row.Cells[SGD_NM_COLOR].Value = "";
+                row.Cells[SGD_HL_COLOR].Value = "";
+                row.Cells[SGD_BORDER_COLOR].Value = "";
+                row.Cells[SGD_BORDER_SIZE].Value = "";
                 
                 this.UpdateStyleImgList(styleIndex);
             }
             else
             {
-                row.Cells[0].Value = (string)values[0];
-                row.Cells[1].Value = (string)values[1];
+                row.Cells[SGD_NAME].Value = (string)values[SGD_NAME];
+                row.Cells[SGD_FONT_NAME].Value = (string)values[SGD_FONT_NAME];
 
-                row.Cells[2].Value = (string)values[2];
+                row.Cells[SGD_FONT_SIZE].Value = (string)values[SGD_FONT_SIZE];
 
-                row.Cells[3].Value = (string)values[3];
-                ((DataGridViewCheckBoxCell)row.Cells[4]).Value = (int)values[4] != 0;
-                row.Cells[5].Value = (string)values[5];
-                row.Cells[6].Value = (string)values[6];
-                row.Cells[7].Value = (string)values[7];
+                row.Cells[SGD_FONT_WEIGHT].Value = (string)values[SGD_FONT_WEIGHT];
+                ((DataGridViewCheckBoxCell)row.Cells[SGD_FONT_CLEARTYPE]).Value = (int)values[SGD_FONT_CLEARTYPE] != 0;
+                row.Cells[SGD_NM_COLOR].Value = (string)values[SGD_NM_COLOR];
+                row.Cells[SGD_HL_COLOR].Value = (string)values[SGD_HL_COLOR];
+                row.Cells[SGD_BORDER_COLOR].Value = (string)values[SGD_BORDER_COLOR];
 
 
-                row.Cells[8].Value = (string)values[8];
+                row.Cells[SGD_BORDER_SIZE].Value = (string)values[SGD_BORDER_SIZE];
 
                 // The image lists are rebuilt before the saved choices are set, because rebuilding
                 // clears the values.
                 this.UpdateStyleImgList(styleIndex);
-                normalCombox.Value = (string)values[9];
-                hlCombox.Value = (string)values[10];
+                normalCombox.Value = (string)values[SGD_NM_IMG];
+                hlCombox.Value = (string)values[SGD_HL_IMG];
             }
         }
 
@@ -387,7 +387,7 @@ namespace BiSkinCreator
             DataGridViewRow row = dataGridViewCssStyles.Rows[e.RowIndex];
             // The name column is read-only; names are generated by GetNextIndex or come from a
             // loaded file.
-            row.Cells[0].ReadOnly = true;
+            row.Cells[SGD_NAME].ReadOnly = true;
             SetValuesForStyle(e.RowIndex, null);
         }
 
@@ -396,14 +396,14 @@ namespace BiSkinCreator
             // Under Mono a row typed into the grid's new row gets no RowsAdded and keeps none of
             // the values set on the new row, so it is named and filled here, keeping what was typed.
             // SetValuesForStyle always sets FONT_CLEARTYPE, so a row without it is not filled yet.
-            int k = e.Row.Index - 1;
-            if (k < 0 || dataGridViewCssStyles.Rows[k].Cells[4].Value != null)
+            int rowIndex = e.Row.Index - 1;
+            if (rowIndex < 0 || dataGridViewCssStyles.Rows[rowIndex].Cells[SGD_FONT_CLEARTYPE].Value != null)
                 return;
-            DataGridViewRow row = dataGridViewCssStyles.Rows[k];
+            DataGridViewRow row = dataGridViewCssStyles.Rows[rowIndex];
             object[] typed = new object[row.Cells.Count];
             for (int i = 0; i < typed.Length; ++i)
                 typed[i] = row.Cells[i].Value;
-            SetValuesForStyle(k, null);
+            SetValuesForStyle(rowIndex, null);
             for (int i = 0; i < typed.Length; ++i)
                 if (typed[i] != null) row.Cells[i].Value = typed[i];
         }
@@ -439,19 +439,19 @@ namespace BiSkinCreator
 
                     DataGridViewRow row = dataGridViewCssStyles.Rows[styleIndex];
 
-                    curPreviewStyle.styleName = (string)row.Cells[0].FormattedValue;
-                    curPreviewStyle.fontName = (string)row.Cells[1].Value;
+                    curPreviewStyle.styleName = (string)row.Cells[SGD_NAME].FormattedValue;
+                    curPreviewStyle.fontName = (string)row.Cells[SGD_FONT_NAME].Value;
                     // A missing or unparsable font size falls back to 12 pixels.
-                    if (!int.TryParse((string)row.Cells[2].Value, out curPreviewStyle.fontSize))
+                    if (!int.TryParse((string)row.Cells[SGD_FONT_SIZE].Value, out curPreviewStyle.fontSize))
                         curPreviewStyle.fontSize = 12;
 
-                    int.TryParse((string)row.Cells[3].Value, out curPreviewStyle.fontWeight);
-                    curPreviewStyle.fontClearType = (bool)((DataGridViewCheckBoxCell)row.Cells[4]).FormattedValue ? 1 : 0;
+                    int.TryParse((string)row.Cells[SGD_FONT_WEIGHT].Value, out curPreviewStyle.fontWeight);
+                    curPreviewStyle.fontClearType = (bool)((DataGridViewCheckBoxCell)row.Cells[SGD_FONT_CLEARTYPE]).FormattedValue ? 1 : 0;
 
                     Color color;
                     try
                     {
-                        color = Color.FromArgb(int.Parse((string)row.Cells[5].Value,
+                        color = Color.FromArgb(int.Parse((string)row.Cells[SGD_NM_COLOR].Value,
                             NumberStyles.HexNumber));
                         // Alpha is forced to 255 so the preview is always opaque whatever alpha
                         // was typed.
@@ -465,7 +465,7 @@ namespace BiSkinCreator
                     try
                     {
                         color = Color.FromArgb(
-                            int.Parse((string)row.Cells[6].Value, NumberStyles.HexNumber));
+                            int.Parse((string)row.Cells[SGD_HL_COLOR].Value, NumberStyles.HexNumber));
                         curPreviewStyle.colorHighLight = Color.FromArgb(255, color.R, color.G, color.B);
                     }
                     catch (Exception)
@@ -476,7 +476,7 @@ namespace BiSkinCreator
                     try
                     {
                        color = Color.FromArgb(
-                        int.Parse((string)row.Cells[7].Value, NumberStyles.HexNumber));
+                        int.Parse((string)row.Cells[SGD_BORDER_COLOR].Value, NumberStyles.HexNumber));
                         curPreviewStyle.colorBorder = Color.FromArgb(255, color.R, color.G, color.B);
                     }
                     catch (Exception)
@@ -484,12 +484,12 @@ namespace BiSkinCreator
                         curPreviewStyle.colorBorder = Color.Empty;
                     }
                     
-                    int.TryParse((string)row.Cells[8].Value, out curPreviewStyle.borderSize);
+                    int.TryParse((string)row.Cells[SGD_BORDER_SIZE].Value, out curPreviewStyle.borderSize);
                     
                     string sliceName;
                     int idx;
 
-                    GetImgIndexByName((string)row.Cells[9].Value, out sliceName, out idx);
+                    GetImgIndexByName((string)row.Cells[SGD_NM_IMG].Value, out sliceName, out idx);
                     if (sliceName != null && idx > 0)
                     {
                         curPreviewStyle.imgIndexNormal = idx;
@@ -588,7 +588,7 @@ namespace BiSkinCreator
             
             // Edits count as unsaved changes only after slice information has been loaded once.
             if(_bEditMode)
-                _bSave = true;
+                _bModified = true;
         }
 
         #region 更新AttrForm对应的图像
@@ -596,14 +596,14 @@ namespace BiSkinCreator
         private void UpdateStyle(DataGridViewCellEventArgs e)
         {
             //判断列
-            if ((e.ColumnIndex == 0) || e.RowIndex >= _styleList.Count)  //新增一行的处理
+            if ((e.ColumnIndex == SGD_NAME) || e.RowIndex >= _styleList.Count)  //新增一行的处理
             {
                 return;
             }
 
             DataGridViewColumn column = dataGridViewCssStyles.Columns[e.ColumnIndex];
             DataGridViewRow row = dataGridViewCssStyles.Rows[e.RowIndex];
-            string styleName = row.Cells[0].Value.ToString();
+            string styleName = row.Cells[SGD_NAME].Value.ToString();
             // Only changes to the normal image are passed on to the AttrForm.
             if ((column.HeaderText != "NM_IMG")||(styleName == ""))
             {
@@ -647,7 +647,7 @@ namespace BiSkinCreator
             _dictBiImgSlice = null;
             _dictImgPacked = null;
             curSliceSelectedForPreview = -1;
-            BiImgSlicePreview = null;
+            previewPackedImg = null;
 
             AppendPackedImg();
         }
@@ -683,7 +683,7 @@ namespace BiSkinCreator
             // The placeholder row is renamed after loading so it continues the numbering of the
             // loaded styles.
             DataGridViewRow row = dataGridViewCssStyles.Rows[dataGridViewCssStyles.Rows.Count-1];
-            row.Cells[0].Value = string.Format("STYLE{0}", this.GetNextIndex());
+            row.Cells[SGD_NAME].Value = string.Format("STYLE{0}", this.GetNextIndex());
             loadMode = false;
         }
 
@@ -705,13 +705,13 @@ namespace BiSkinCreator
                     if (row.IsNewRow)
                         continue;
 
-                    s.WriteLine("[{0}]", row.Cells[0].Value);
+                    s.WriteLine("[{0}]", row.Cells[SGD_NAME].Value);
 
                     for (int i = 1; i < row.Cells.Count; ++i)
                     {
-                        // Column 4 holds a bool rather than a string and is written only when
+                        // FONT_CLEARTYPE holds a bool rather than a string and is written only when
                         // ticked, as 1.
-                        if (i != 4)
+                        if (i != SGD_FONT_CLEARTYPE)
                         {
                             // Empty cells are left out, so a missing key in the file means "not
                             // set".
@@ -737,7 +737,7 @@ namespace BiSkinCreator
                 }
                 s.WriteLine();
             }
-            _bSave = false;
+            _bModified = false;
         }
 
         private void btnSaveCssFile_Click(object sender, EventArgs e)
@@ -772,7 +772,7 @@ namespace BiSkinCreator
         {
             // The question is asked after the form has already closed, so only a Yes answer saves;
             // there is no way to cancel the close.
-            if ((_bSave) 
+            if ((_bModified) 
                 && MessageBox.Show("是否要保存?", "关闭对话框", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 this.btnSaveCssFile_Click(null, null);

@@ -13,8 +13,7 @@ namespace BiSkinCreator
     {
         public DataGridViewComboEditBoxColumn()
         {
-            DataGridViewComboEditBoxCell td = new DataGridViewComboEditBoxCell();
-            this.CellTemplate = td;
+            this.CellTemplate = new DataGridViewComboEditBoxCell();
         }
     } 
 }

@@ -372,8 +372,6 @@ namespace BiSkinCreator
             // only from the embedded ".ini" editor.
             attrForm.btEditCss.Visible = false;
 
-            Size size = attrForm.Size;
-            size.Height = int.MaxValue;
             attrForm.refOpProxy = BiOperationProxy.CreateOpProxy(strCategory);
 
             attrForm.ShowDialog();

@@ -39,14 +39,14 @@ namespace BiSkinCreator.PackingRect
 			mHeight = height;
 			mPngs = prs;
 
-			bool flag = true;
-			for (int i = 0; i < mPngs.Count && flag != false; i = i + 1) {
+			bool allPlaced = true;
+			for (int i = 0; i < mPngs.Count && allPlaced; i++) {
 				ImgSliceInfo png = mPngs[i];
-				flag = flag && putIn(png);
+				allPlaced = putIn(png);
 			}
 			
 			//找出最小长，宽
-			if (!flag) {
+			if (!allPlaced) {
 				mWidth = 0;
 				mHeight = 0;
 				return;
