@@ -314,11 +314,11 @@ namespace BiSkinCreatorLib
 
                         if ((bool)_gvKeys.Rows[j].Cells[0].Value)
                         {
-                            string abc = this._items[j].attrList[this._attrName].ToRawString();
+                            string strRawRect = this._items[j].attrList[this._attrName].ToRawString();
                             // The stored value must be four comma-separated integers x,y,w,h.
                             // Otherwise Int32.Parse throws here, possibly after earlier items were
                             // already updated.
-                            a = abc.Split(new char[] { ',' });
+                            a = strRawRect.Split(new char[] { ',' });
                             StringBuilder sb = new StringBuilder();
                             int i1 = Int32.Parse(a[0]);
                             int i2 = Int32.Parse(a[1]);
@@ -411,11 +411,11 @@ namespace BiSkinCreatorLib
                 setAllCks(false);
         }
 
-        void setAllCks(bool flag)
+        void setAllCks(bool bChecked)
         {
             for (int i = 0; i < this._items.Count; i++)
             {
-                if(flag)
+                if(bChecked)
                     this._gvKeys.Rows[i].Cells[0].Value = true;
                 else
                     this._gvKeys.Rows[i].Cells[0].Value = false;

@@ -19,8 +19,8 @@ namespace BiSkinCreatorLib {
             _confCategoryItem = item;
             if (item == null) return;
             Enabled = true;
-            foreach (BiAttrType var in item.attrList.Values){
-				AddAttrItem(var);
+            foreach (BiAttrType attr in item.attrList.Values){
+				AddAttrItem(attr);
 			}
 			this.AllowUserToAddRows = false;
 			this.AllowUserToDeleteRows = false;

@@ -389,7 +389,7 @@ namespace BiSkinCreatorLib
 			this._labPrevview.Paint += new PaintEventHandler(this._labPrevview_Paint);
 			// Resizing the window moves _dgvCats, and _dgvCats then realigns every other control,
 			// so the two handlers run as a chain.
-			this._dgvCats.SizeChanged += new System.EventHandler(this._dgAttrList_SizeChanged);
+			this._dgvCats.SizeChanged += new System.EventHandler(this._dgvCats_SizeChanged);
 			// The object is not stored; it is only created for its effect on _dgvCats.
 			new BiBoundControl(_dgvCats, new bool[]{false,true,false,false,false,false,false,false}, false);
 			// The right and bottom margins of the save button are measured once, from the designer
@@ -399,9 +399,8 @@ namespace BiSkinCreatorLib
 			this._spaceH = ClientSize.Height - this._btSave.Bounds.Bottom;
 		}
 
-		private void _dgAttrList_SizeChanged(object sender, System.EventArgs e)
+		private void _dgvCats_SizeChanged(object sender, System.EventArgs e)
 		{
-			// Only _dgvCats is handled, despite the handler's name.
 			if(_dgvCats == sender as BiCategoryDataGridView)
 			{
 				// _dgAttrList sits exactly on top of _dgvCats, so the two always share bounds.
@@ -543,12 +542,12 @@ namespace BiSkinCreatorLib
 		/// <summary>选择配置目录的按钮单击事件。</summary> 
 		private void OnBtSelectConfDir_Click(object sender, EventArgs e)
 		{
-			string strTrue = null;
+			string strLastConfDir = null;
 			BiRegistry reg = new BiRegistry();
 			// The last folder chosen is read from the registry; SelectFolder uses the startup path
 			// when this is null.
-			strTrue = reg.GetRegistData( s_strRegConfDir );
-			SelectFolder(_edtConfDir, strTrue);
+			strLastConfDir = reg.GetRegistData( s_strRegConfDir );
+			SelectFolder(_edtConfDir, strLastConfDir);
 		}
 		 
 		/// <summary>清理。</summary> 
@@ -638,7 +637,7 @@ namespace BiSkinCreatorLib
 			_styleList.Clear();
 			this._lbStyleList.Items.Clear();
 			// Key "-1" always maps to the default style and is added ahead of the loaded ones.
-			this._styleList.Add( ((int)-1).ToString(), BiAttrStyle.s_strDefStyle );
+			this._styleList.Add( (-1).ToString(), BiAttrStyle.s_strDefStyle );
 			// This iterates the field, not the lstStyles argument.
 			foreach(BiCssStyle cs in _listStyles)
 			{

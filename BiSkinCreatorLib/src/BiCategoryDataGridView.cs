@@ -192,16 +192,16 @@ namespace BiSkinCreatorLib
             if (_confFileItem == null || args.RowIndex < 0)
                 return;
 
-            int row = args.RowIndex;
-            DataGridViewRow addedRowInfo = Rows[row];
+            int rowIndex = args.RowIndex;
+            DataGridViewRow addedRowInfo = Rows[rowIndex];
 
             // 不是新增行
             if (addedRowInfo.Tag != null)
                 return;
 
             // 把自动添加的空白行删除，然后插入一新行。
-            row = args.RowIndex - 1;
-            DataGridViewRow otherRow = Rows[row];
+            rowIndex = args.RowIndex - 1;
+            DataGridViewRow blankRow = Rows[rowIndex];
 
             string strCategoryName = Tag.ToString();
             // The new name is the category text plus repeat count + 1. For example, text BTN with
@@ -213,7 +213,7 @@ namespace BiSkinCreatorLib
                                                                         _confFileItem.styleList);
 
             // 删除自动添加的空白行
-            Rows.Remove(otherRow);
+            Rows.Remove(blankRow);
 
             // 插入新行
             AddCategoryItem(catItem);

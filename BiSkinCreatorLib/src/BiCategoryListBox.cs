@@ -22,22 +22,22 @@ namespace BiSkinCreatorLib
             // SelectedIndex is -1 while the list is cleared, so the handler has nothing to show.
             if (SelectedIndex == -1) { return; }
 
-            BiConfCategoryItem val = null;
+            BiConfCategoryItem catItem = null;
             BiDataGridView view = null;
 
             // The list holds two kinds of entries: single categories, which use the attribute
             // grid, and repeatable groups, which use the category grid.
             if (Items[SelectedIndex] is BiConfCategoryItem)
             {
-                val = (BiConfCategoryItem)(Items[SelectedIndex]);                                
-                attrForm.dgAttrList.UpdateInfo(val);
+                catItem = (BiConfCategoryItem)(Items[SelectedIndex]);                                
+                attrForm.dgAttrList.UpdateInfo(catItem);
                 view = attrForm.dgAttrList;
             }
             else
             {
-                BiCatItemList catItemVal = Items[SelectedIndex] as BiCatItemList;
+                BiCatItemList catItemList = Items[SelectedIndex] as BiCatItemList;
                 view = attrForm.dgvCats;
-                attrForm.dgvCats.UpdateInfo(_fileItem, catItemVal);
+                attrForm.dgvCats.UpdateInfo(_fileItem, catItemList);
             }
 
             // Only one grid is visible at a time; the previous one is hidden before the new one is
@@ -64,12 +64,12 @@ namespace BiSkinCreatorLib
         /// <summary>
         /// 加入指定category
         /// </summary>
-        public void AddCategoryItem(string str)
+        public void AddCategoryItem(string strCategoryName)
         {
             // The new name is the base name plus the current repeat count plus one, so with two
             // "KEY" entries the next is "KEY3".
-            str += (_fileItem.mapRepeatInfo[str] + 1).ToString();
-            BiConfCategoryItem item = _fileItem.AddCategoryItem(str, _fileItem.styleList);
+            strCategoryName += (_fileItem.mapRepeatInfo[strCategoryName] + 1).ToString();
+            BiConfCategoryItem item = _fileItem.AddCategoryItem(strCategoryName, _fileItem.styleList);
             item.belongTo = BiBelongTo.eSubFile;
             Items.Add(item);
             SelectedIndex = Items.Count - 1;
