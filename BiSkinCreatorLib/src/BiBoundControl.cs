@@ -90,10 +90,9 @@ namespace BiSkinCreatorLib
                 if (ctrl is BiKeyLable)
                 {
                     BiKeyLable key = ctrl as BiKeyLable;
-                    key.barcodeCtrl.ControlMove(e.KeyCode);
+                    key.boundCtrl.ControlMove(e.KeyCode);
                 }
             }
-            return;
         }
 
 
@@ -115,11 +114,10 @@ namespace BiSkinCreatorLib
             {
                 foreach (Control ctrl in _refCtrl.Parent.Controls)
                 {
-                    BiKeyLable key;
-                    key = (ctrl as BiKeyLable);
+                    BiKeyLable key = ctrl as BiKeyLable;
                     if (key != null)
                     {
-                        key.barcodeCtrl.ShowHandlesAndSelect(false);
+                        key.boundCtrl.ShowHandlesAndSelect(false);
                     }
                 }
             }
@@ -152,18 +150,17 @@ namespace BiSkinCreatorLib
         /// </summary>
         private void Control_MouseMove(object sender, MouseEventArgs e)
         {
-            bool res = (Control.ModifierKeys & Keys.Control) == Keys.Control && (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
-            if (res && e.Button == MouseButtons.Left && _bCanMoveByMouse)
+            bool bCtrlShiftDown = (Control.ModifierKeys & Keys.Control) == Keys.Control && (Control.ModifierKeys & Keys.Shift) == Keys.Shift;
+            if (bCtrlShiftDown && e.Button == MouseButtons.Left && _bCanMoveByMouse)
             {
                 foreach (Control ctrl in _refCtrl.Parent.Controls)
                 {
                     if (ctrl is BiKeyLable)
                     {
                         BiKeyLable key = ctrl as BiKeyLable;
-                        key.barcodeCtrl.ControlMove(_oPointClicked, e.Location);
+                        key.boundCtrl.ControlMove(_oPointClicked, e.Location);
                     }
                 }
-                return;
             }
         }
 
@@ -217,9 +214,9 @@ namespace BiSkinCreatorLib
             for (int i = 0; i < 8; ++i)
             {
                 // A disabled handle stays hidden whatever is asked.
-                bool check = _arrEnableFlag[i] == true ? bVisible : false;
-                _arrHandles[i].Visible = check;
-                if (check)
+                bool bShow = _arrEnableFlag[i] ? bVisible : false;
+                _arrHandles[i].Visible = bShow;
+                if (bShow)
                 {
                     _arrHandles[i].BringToFront();
                 }
@@ -311,7 +308,7 @@ namespace BiSkinCreatorLib
         /// bottom; other handles ignore keys. The left and top edges also shift position so the
         /// opposite edge stays put.
         /// </summary>
-        public void ControlSizeChanged(int tabIndex, Keys keyCode)
+        public void ControlSizeChanged(int handleIndex, Keys keyCode)
         {
             if (!_bSelect)
             {
@@ -320,45 +317,45 @@ namespace BiSkinCreatorLib
             switch (keyCode)
             {
                 case Keys.Left:
-                    if (tabIndex == 3)
+                    if (handleIndex == 3)
                     {
                         refCtrl.Left -= 1;
                         refCtrl.Width += 1;
                     }
-                    else if (tabIndex == 4)
+                    else if (handleIndex == 4)
                     {
                         refCtrl.Width -= 1;
                     }
                     break;
                 case Keys.Up:
-                    if (tabIndex == 1)
+                    if (handleIndex == 1)
                     {
                         refCtrl.Top -= 1;
                         refCtrl.Height += 1;
                     }
-                    else if (tabIndex == 6)
+                    else if (handleIndex == 6)
                     {
                         refCtrl.Height -= 1;
                     }
                     break;
                 case Keys.Right:
-                    if (tabIndex == 3)
+                    if (handleIndex == 3)
                     {
                         refCtrl.Left += 1;
                         refCtrl.Width -= 1;
                     }
-                    else if (tabIndex == 4)
+                    else if (handleIndex == 4)
                     {
                         refCtrl.Width += 1;
                     }
                     break;
                 case Keys.Down:
-                    if (tabIndex == 1)
+                    if (handleIndex == 1)
                     {
                         refCtrl.Top += 1;
                         refCtrl.Height -= 1;
                     }
-                    else if (tabIndex == 6)
+                    else if (handleIndex == 6)
                     {
                         refCtrl.Height += 1;
                     }
@@ -372,7 +369,7 @@ namespace BiSkinCreatorLib
         /// first and the position is taken from the fixed right or bottom edge, so the far edge
         /// does not move.
         /// </summary>
-        public void ControlSizeChanged(int tabIndex, Point oldPt, Point newPt)
+        public void ControlSizeChanged(int handleIndex, Point oldPt, Point newPt)
         {
             if (!_bSelect)
             {
@@ -383,7 +380,7 @@ namespace BiSkinCreatorLib
             int y = rectNow.Top;
             int cx = rectNow.Width;
             int cy = rectNow.Height;
-            switch (tabIndex)
+            switch (handleIndex)
             {
                 case 0:
                     cx -= newPt.X - oldPt.X;

@@ -26,8 +26,7 @@ namespace BiSkinCreatorLib {
 
         private Bitmap _candImg;
 
-        public BiCandPanel()
-            : base() {
+        public BiCandPanel() {
             this.BackColor = Color.Transparent;
         }
         public void DrawCand(Graphics g) {
@@ -54,7 +53,6 @@ namespace BiSkinCreatorLib {
 
             // Drawn last to first, so the first icon ends on top.
             for (int i = _arrRects.Length - 1; i >= 0; i--) {
-                Rectangle rect = _arrRects[i];
                 BiKeyLable.DrawStyle(_arrRects[i],
                     g, _attrForm, _arrStyles[i].Key + "", true);
                 BiKeyLable.DrawStyle(_arrRects[i],
@@ -68,13 +66,13 @@ namespace BiSkinCreatorLib {
         /// 根据CAND及其对应的各个ICON的config信息将绘制数据创建，并置入到_arrRects和_arrStyles中，这个函数被调用的频率较高
         /// </summary>
         /// <param name="item"></param>
-        public void SetCand(Size panelSize, BiConfFileItem item, BiAttrForm _attr) {
+        public void SetCand(Size panelSize, BiConfFileItem item, BiAttrForm attrForm) {
             // Clear the cache first so the next draw reflects the new settings.
             if (_candImg != null) _candImg.Dispose();
             _candImg = null;
             this.Controls.Clear();
             _item = item;
-            _attrForm = _attr;
+            _attrForm = attrForm;
 
             this.Size = panelSize;
 
@@ -83,7 +81,6 @@ namespace BiSkinCreatorLib {
             //      1        2
             //  3         4     5
             //6         7         8
-            this._anchors = null;
             _anchors = new Point[9];
             _anchors[0] = new Point(0, 0);
             _anchors[1] = new Point(panelSize.Width / 2, 0);
@@ -98,7 +95,7 @@ namespace BiSkinCreatorLib {
             _anchors[8] = new Point(panelSize.Width, panelSize.Height);
             //刷新候选窗口ICON的配置
             this.RefreshIcons();
-            BiConfCategoryItem item_;
+            BiConfCategoryItem iconItem;
 
             int backStyle;
             int foreStyle;
@@ -114,12 +111,12 @@ namespace BiSkinCreatorLib {
             //the first icon show have higher priority .io show be the last added
             for (int i = _iconItems.Count - 1; i >= 0; i--) {
 
-                item_ = _iconItems[i];
+                iconItem = _iconItems[i];
                 string strStatePersist;
                 int state = 1;
-                if (item_.attrList.ContainsKey("PERSIST"))
+                if (iconItem.attrList.ContainsKey("PERSIST"))
                 {
-                    strStatePersist = item_.attrList["PERSIST"].ToRawString();
+                    strStatePersist = iconItem.attrList["PERSIST"].ToRawString();
                     if (!strStatePersist.Contains(BiAttrType.s_strINVALID))
                         state = Convert.ToInt32(strStatePersist);
                 }
@@ -129,10 +126,10 @@ namespace BiSkinCreatorLib {
 
                 //background
                 string strBackStyle;
-                if (!item_.attrList.ContainsKey("BACK_STYLE"))
+                if (!iconItem.attrList.ContainsKey("BACK_STYLE"))
                     backStyle = 0;
                 else {
-                    strBackStyle = item_.attrList["BACK_STYLE"].ToRawString();
+                    strBackStyle = iconItem.attrList["BACK_STYLE"].ToRawString();
                     if (!strBackStyle.Contains(BiAttrType.s_strINVALID))
 
                         backStyle = Convert.ToInt32(strBackStyle);
@@ -143,20 +140,20 @@ namespace BiSkinCreatorLib {
 
                 //foreground
                 string strForeStyle;
-                if (!item_.attrList.ContainsKey("FORE_STYLE"))
+                if (!iconItem.attrList.ContainsKey("FORE_STYLE"))
                     foreStyle = 0;
                 else {
-                    strForeStyle = item_.attrList["FORE_STYLE"].ToRawString();
+                    strForeStyle = iconItem.attrList["FORE_STYLE"].ToRawString();
                     if (!strForeStyle.Contains(BiAttrType.s_strINVALID))
                         foreStyle = Convert.ToInt32(strForeStyle);
                     else
                         foreStyle = 0;
                 }
 
-                if (!item_.attrList.ContainsKey("POS")) {
+                if (!iconItem.attrList.ContainsKey("POS")) {
                     pos[0] = 0; pos[1] = 0;
                 } else {
-                    var strCoord=item_.attrList["POS"].ToRawString();
+                    var strCoord=iconItem.attrList["POS"].ToRawString();
                     if (!strCoord.Contains(BiAttrType.s_strINVALID)) {
 
                         strs = strCoord.Split(new char[] { ',' });
@@ -169,11 +166,11 @@ namespace BiSkinCreatorLib {
 
                 //anchor
                 string strAncorType;
-                if (!item_.attrList.ContainsKey("ANCHOR_TYPE"))
+                if (!iconItem.attrList.ContainsKey("ANCHOR_TYPE"))
                     anchorType = 1;
                 else
 				{
-                    strAncorType = item_.attrList["ANCHOR_TYPE"].ToRawString();
+                    strAncorType = iconItem.attrList["ANCHOR_TYPE"].ToRawString();
                     if (!strAncorType.Contains(BiAttrType.s_strINVALID))
                         anchorType = Convert.ToInt32(strAncorType);
                     else
@@ -185,11 +182,11 @@ namespace BiSkinCreatorLib {
 
                 //size
                 string strSize;
-                if (!item_.attrList.ContainsKey("SIZE"))
+                if (!iconItem.attrList.ContainsKey("SIZE"))
                     size = new Size(0,0);
                 else
                 {
-                    strSize = item_.attrList["SIZE"].ToRawString();
+                    strSize = iconItem.attrList["SIZE"].ToRawString();
                     if (!strSize.Contains(BiAttrType.s_strINVALID)) {
                         strs = strSize.Split(new char[] { ',' });
                         size = new Size(Convert.ToInt32(strs[0]), Convert.ToInt32(strs[1]));
@@ -214,12 +211,11 @@ namespace BiSkinCreatorLib {
         /// 因为config文件中对候选窗口的描述可能没有完整定义，这里使用默认值，默认值必须出现在非平台配置文件中
         /// </summary>
         private void RefreshIcons() {
-            this._iconItems = null;
             _iconItems = new List<BiConfCategoryItem>();
             if (_item == null)
                 return;
 
-            BiConfCategoryItem item_;
+            BiConfCategoryItem catItem;
             //搜索以ICON开头CATEGORY,会将CATEGORY的name分为五大类,同时将这几大类加入_iconItems项中
             //用于第一手的记录CATEGORY的数据，需要的时候再通过BiAttrItem类的内容根据_xmlCategoryItem中的CATEGORY定义提取相应的数据
             foreach (var kpair in _item.categoryList) {
@@ -227,27 +223,27 @@ namespace BiSkinCreatorLib {
                 //存储ICON的CATEGORY的信息
                 //ICONxx其中xx的取值范围为DEFAULT, OFF, ON_CH, ON_EN, ON_NUM
                 if (key.StartsWith("ICON")) {
-                    item_ = kpair.Value;
-                    _iconItems.Add(item_);
+                    catItem = kpair.Value;
+                    _iconItems.Add(catItem);
                 }
                 //存储CAND的CATEGORY信息
                 else if (key.Equals("CAND"))
                 {
-                    item_ = kpair.Value;
-                    if (item_.attrList.ContainsKey("BACK_STYLE"))
+                    catItem = kpair.Value;
+                    if (catItem.attrList.ContainsKey("BACK_STYLE"))
                     {
-                        var strBackStyle = item_.attrList["BACK_STYLE"].ToRawString();
+                        var strBackStyle = catItem.attrList["BACK_STYLE"].ToRawString();
                         if (!strBackStyle.Contains(BiAttrType.s_strINVALID))
-                            this._backStyle = Convert.ToInt32(item_.attrList["BACK_STYLE"].ToRawString());
+                            this._backStyle = Convert.ToInt32(catItem.attrList["BACK_STYLE"].ToRawString());
                         else
                             this._backStyle = 0;
                             
                     }
                     else
                         this._backStyle = 0;
-                    if (item_.attrList.ContainsKey("FORE_STYLE"))
+                    if (catItem.attrList.ContainsKey("FORE_STYLE"))
                     {
-                        var strForeStyle = item_.attrList["FORE_STYLE"].ToRawString();
+                        var strForeStyle = catItem.attrList["FORE_STYLE"].ToRawString();
                         if (!strForeStyle.Contains(BiAttrType.s_strINVALID))
                             this._foreStyle = Convert.ToInt32(strForeStyle);
                         else

@@ -52,8 +52,8 @@ namespace BiSkinCreatorLib
             Cursor = s_arrArrows[iIndex];
 
             MouseDown += new MouseEventHandler(handle_MouseDown);//只在手柄上才reset这个textbox
-            MouseMove += new MouseEventHandler(OnMouseMove);
-            MouseUp += new MouseEventHandler(OnMouseUp);
+            MouseMove += new MouseEventHandler(handle_MouseMove);
+            MouseUp += new MouseEventHandler(handle_MouseUp);
             MouseEnter += new EventHandler(BiHandleLabel_MouseEnter);
             MouseLeave += new EventHandler(BiHandleLabel_MouseLeave);
             refBoundCtrl.refCtrl.LocationChanged += new EventHandler(refCtrl_LocationChanged);
@@ -104,15 +104,15 @@ namespace BiSkinCreatorLib
         /// <summary>
         /// mouseMove的时候,我们凭借鼠标mouseDown的时候的bound,利用于指定手柄index的缩放
         /// </summary>
-        private void OnMouseMove(object sender, MouseEventArgs e)
+        private void handle_MouseMove(object sender, MouseEventArgs e)
         {
             //如果refCtrl 的父窗体发生了变化,且鼠标下来的时候当前不是refCtrl的父窗体,那么不能拖动尺柄
             if (Parent.Parent != null)
             {
                 // Moves with the pointer outside the visible parent area are ignored.
-                Rectangle vPRect = vPRect = Parent.Parent.RectangleToScreen(Parent.Bounds);
+                Rectangle parentScreenRect = Parent.Parent.RectangleToScreen(Parent.Bounds);
                 Point pt = PointToScreen(new Point(e.X, e.Y));
-                if (!vPRect.Contains(pt))
+                if (!parentScreenRect.Contains(pt))
                 { return; }
             }
             if (e.Button != MouseButtons.Left) { return; }
@@ -124,14 +124,14 @@ namespace BiSkinCreatorLib
                 if (c != _refBoundCtrl.refCtrl && c is BiKeyLable)
                 {
                     BiKeyLable key = c as BiKeyLable;
-                    key.barcodeCtrl.ControlSizeChanged(TabIndex, _startPt, e.Location);
+                    key.boundCtrl.ControlSizeChanged(TabIndex, _startPt, e.Location);
                 }
             }
             _refBoundCtrl.ControlSizeChanged(TabIndex,_startPt, e.Location);
 
         }
 
-        private void OnMouseUp(object sender, MouseEventArgs e)
+        private void handle_MouseUp(object sender, MouseEventArgs e)
         {
             _refBoundCtrl.ShowHandles(true);//mouseUp的时候显示手柄.
         }
@@ -178,7 +178,7 @@ namespace BiSkinCreatorLib
                 if (c != _refBoundCtrl.refCtrl && c is BiKeyLable)
                 {
                     BiKeyLable key = c as BiKeyLable;
-                    key.barcodeCtrl.ControlSizeChanged(TabIndex, e.KeyCode);
+                    key.boundCtrl.ControlSizeChanged(TabIndex, e.KeyCode);
                 }
             }
 

@@ -111,16 +111,16 @@ namespace BiSkinCreatorLib {
                 && (this.attrForm.dgvCats.Tag as BiXmlCategoryItem)._strCategoryname == "KEY") {
                 var menu = new ContextMenuStrip();
                 menu.Items.Add("编辑");
-                menu.Items[0].Click += new EventHandler(BiKeyboardForm_Click);
+                menu.Items[0].Click += new EventHandler(OnBatchEditMenuClick);
                 BiXmlAttrItem attrItem = this.attrForm.dgvCats.Columns[e.ColumnIndex].Tag as BiXmlAttrItem;
                 menu.Items[0].Tag = attrItem;
                 menu.Show(Cursor.Position.X, Cursor.Position.Y);
             }
         }
 
-        private void BiKeyboardForm_Click(object sender, EventArgs e) {
-            ToolStripItem strip = sender as ToolStripItem;
-            BiXmlAttrItem attrItem = strip.Tag as BiXmlAttrItem;
+        private void OnBatchEditMenuClick(object sender, EventArgs e) {
+            ToolStripItem menuItem = sender as ToolStripItem;
+            BiXmlAttrItem attrItem = menuItem.Tag as BiXmlAttrItem;
             var editor = new BiAttrBatchEditor(this.refFileItem.GetCatItemList("KEY"),
                 attrItem.strAttrName, this.attrForm);
             editor.ShowDialog();

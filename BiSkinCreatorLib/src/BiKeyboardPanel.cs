@@ -27,11 +27,11 @@ namespace BiSkinCreatorLib
             if (_arrKeys == null)
             { return; }
 
-            foreach (BiKeyLable lBox in _arrKeys)
+            foreach (BiKeyLable keyLabel in _arrKeys)
             {
-                if (lBox.Bounds.Contains(e.Location))
+                if (keyLabel.Bounds.Contains(e.Location))
                 {
-                    lBox.Show();
+                    keyLabel.Show();
                 }                
             }
         }
@@ -58,18 +58,16 @@ namespace BiSkinCreatorLib
             Rectangle drawRect = Bounds;
             drawRect.X = drawRect.Y = 0;
 
-            string keyStyleVal;
-
-            keyStyleVal = category.attrList["BACK_STYLE"].ToRawString();
+            string panelStyleVal = category.attrList["BACK_STYLE"].ToRawString();
             // The background is drawn before the foreground and before the keys, so later layers
             // cover it.
-            BiKeyLable.DrawStyle(drawRect, bmpG, attrForm, keyStyleVal, true);
-            keyStyleVal = category.attrList["FORE_STYLE"].ToRawString();
-            BiKeyLable.DrawStyle(drawRect, bmpG, attrForm, keyStyleVal, false);
+            BiKeyLable.DrawStyle(drawRect, bmpG, attrForm, panelStyleVal, true);
+            panelStyleVal = category.attrList["FORE_STYLE"].ToRawString();
+            BiKeyLable.DrawStyle(drawRect, bmpG, attrForm, panelStyleVal, false);
 
             // Assumes InitKeybord has run; _proxy is set only there, so _arrKeys is filled
             // whenever painting reaches here.
-            foreach (BiKeyLable lBox in _arrKeys) { lBox.DrawStyles(bmpG); }
+            foreach (BiKeyLable keyLabel in _arrKeys) { keyLabel.DrawStyles(bmpG); }
 
             g.DrawImage(bmp, drawRect);
             bmpG.Dispose();
@@ -118,14 +116,14 @@ namespace BiSkinCreatorLib
         {
             if (key == null) { return; }
 
-            foreach (BiKeyLable lBox in _arrKeys)
+            foreach (BiKeyLable keyLabel in _arrKeys)
             {
-                lBox.ShowHandles(false);
+                keyLabel.ShowHandles(false);
 
-                if (lBox.Tag as BiConfCategoryItem == key)
+                if (keyLabel.Tag as BiConfCategoryItem == key)
                 {
-                    lBox.Show();
-                    lBox.ShowHandles(true);
+                    keyLabel.Show();
+                    keyLabel.ShowHandles(true);
                 }
             }
         }
@@ -171,16 +169,14 @@ namespace BiSkinCreatorLib
         /// </summary>
         public void SetKeyboardSize(Size size)
         {
-            Rectangle doubleRect;
-            doubleRect = new Rectangle();
-            doubleRect.Size = Parent.Bounds.Size;
+            Rectangle parentRect = new Rectangle();
+            parentRect.Size = Parent.Bounds.Size;
 
-            Point loc;
-            loc = new Point();
-            loc.X = doubleRect.X + (doubleRect.Width - size.Width) / 2;
+            Point loc = new Point();
+            loc.X = parentRect.X + (parentRect.Width - size.Width) / 2;
             // Centred horizontally and placed 50 pixels above the bottom of the parent; for
             // example parent 800x600 with size 400x200 gives (200, 350).
-            loc.Y = doubleRect.Y + doubleRect.Height - size.Height - 50;
+            loc.Y = parentRect.Y + parentRect.Height - size.Height - 50;
 
             Location = loc;
             Size = size;

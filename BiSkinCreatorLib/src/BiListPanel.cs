@@ -86,14 +86,14 @@ namespace BiSkinCreatorLib {
 		/// <summary>
 		/// Clears the cached image first so the next DrawList repaints with the new item's styles.
 		/// </summary>
-		public Size SetList(BiConfCategoryItem item, BiAttrForm _attr) {
+		public Size SetList(BiConfCategoryItem item, BiAttrForm attrForm) {
             if (_listImg != null) _listImg.Dispose();
             _listImg = null;
 			Controls.Clear();
 
 			_listItem = item;
 			_attrList = _listItem.attrList;
-			_attrForm = _attr;
+			_attrForm = attrForm;
 
 			// Parameters must be read before the cell rectangles are built, because _listNum,
 			// _cellSize and _padding come from here.

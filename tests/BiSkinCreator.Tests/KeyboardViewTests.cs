@@ -74,7 +74,7 @@ namespace BiSkinCreator.Tests
 
         static bool HandlesShown(BiKeyLable key)
         {
-            Label[] handles = TestUi.Field<Label[]>(key.barcodeCtrl, "_arrHandles");
+            Label[] handles = TestUi.Field<Label[]>(key.boundCtrl, "_arrHandles");
             return handles != null && handles.All(h => h.Visible);
         }
 
@@ -128,7 +128,7 @@ namespace BiSkinCreator.Tests
         public void ArrowKeyHandleDragAndGridEditMoveTheKey()
         {
             ClickRowHeader(0);
-            BiBoundControl ctrl = keys[0].barcodeCtrl;
+            BiBoundControl ctrl = keys[0].boundCtrl;
             TestUi.Call(ctrl, "textBox_KeyDown", null, new KeyEventArgs(Keys.Right));
             Assert.Equal(new Rectangle(11, 40, 40, 30), keys[0].Bounds);
             Assert.Equal("11,40,40,30", ViewRectCell(0));
