@@ -6,13 +6,13 @@ namespace BiSkinCreatorLib {
     /// </summary>
     public class BiCatItemList {
         private BiXmlCategoryItem _xmlCat;
-        private BiConfFileItem _item;
+        private BiConfFileItem _fileItem;
         public override string ToString() {
             return _xmlCat._strCategoryname + '*';
         }
 
         public BiCatItemList(BiConfFileItem item, string strCat) {
-            _item = item;
+            _fileItem = item;
             // Throws if strCat is not a known category of the file.
             this._xmlCat = item.xmlCategoryItemList[strCat];
         }
@@ -20,7 +20,7 @@ namespace BiSkinCreatorLib {
         public List<BiConfCategoryItem> catList{
             get {
                 // Recomputed on every get, so it reflects rows added or removed since.
-                return _item.GetCatItemList(_xmlCat);
+                return _fileItem.GetCatItemList(_xmlCat);
             }
         }
 

@@ -60,8 +60,8 @@ namespace BiSkinCreatorLib {
         /// </summary>
         /// <param name="styleList"></param>
         public void  CreateDefAttrItem(Dictionary<string, string> styleLis) {
-            foreach (BiXmlAttrItem strDef in this._xmlCategoryItem._items.Values) {
-                BiAttrType attr = BiAttrType.CreateAttr(strDef, styleLis);
+            foreach (BiXmlAttrItem xmlAttrItem in this._xmlCategoryItem._items.Values) {
+                BiAttrType attr = BiAttrType.CreateAttr(xmlAttrItem, styleLis);
                 // Add throws if an attribute name is already in the list.
                 _attrList.Add(attr.typeInfo.strAttrName, attr);
             }

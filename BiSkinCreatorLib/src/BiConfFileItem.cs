@@ -160,20 +160,20 @@ namespace BiSkinCreatorLib
             }
         }
 
-        public List<BiConfCategoryItem> GetCatItemList(string str)
+        public List<BiConfCategoryItem> GetCatItemList(string categoryName)
         {
-            BiXmlCategoryItem xmlCatItem = xmlCategoryItemList[str];
+            BiXmlCategoryItem xmlCatItem = xmlCategoryItemList[categoryName];
             return GetCatItemList(xmlCatItem);
         }
 
         public List<BiConfCategoryItem> GetCatItemList(BiXmlCategoryItem xmlCatItem)
         {
             List<BiConfCategoryItem> list = new List<BiConfCategoryItem>();
-            foreach (BiConfCategoryItem t in categoryList.Values)
+            foreach (BiConfCategoryItem catItem in categoryList.Values)
             {
-                if (t.xmlCategoryItem == xmlCatItem)
+                if (catItem.xmlCategoryItem == xmlCatItem)
                 {
-                    list.Add(t);
+                    list.Add(catItem);
                 }
             }
             return list;
@@ -183,14 +183,14 @@ namespace BiSkinCreatorLib
         /// Returns an existing category unchanged; a new one is linked to its xml description,
         /// counted if it repeats, and filled with default attributes.
         /// </summary>
-        public BiConfCategoryItem AddCategoryItem(string str, Dictionary<string, string> styleLis) 
+        public BiConfCategoryItem AddCategoryItem(string categoryName, Dictionary<string, string> styleLis) 
         { 
             BiConfCategoryItem catItem = null;
             if (categoryList == null)
             {
                 _categoryList = new BiConfCategoryList();
             }
-            if (_categoryList.TryGetValue(str, out catItem))
+            if (_categoryList.TryGetValue(categoryName, out catItem))
             {
                 return catItem;
             }
@@ -198,7 +198,7 @@ namespace BiSkinCreatorLib
             {
                 catItem = new BiConfCategoryItem();
                 catItem.attrList = new BiConfAttrList();
-                catItem.categoryName = str;
+                catItem.categoryName = categoryName;
                 catItem.xmlCategoryItem = GetCategoryItem(xmlCategoryItemList, catItem.categoryName);
                 _categoryList.Add(catItem.categoryName, catItem);
                 UpdateRepeadInfo(catItem);
@@ -225,7 +225,7 @@ namespace BiSkinCreatorLib
 
             if (_strFileName.Contains(".ini")
                 &&
-                (fileName.Contains("gen.ini") == false)
+                !fileName.Contains("gen.ini")
                 )
             {
                 IniConfFileFromFile(genIniMainKeyList, BiBelongTo.eGen);
@@ -305,7 +305,7 @@ namespace BiSkinCreatorLib
             xmlCategoryList.TryGetValue(str, out xmlCatItem);
             if (xmlCatItem == null)
             {
-                char[] chars = new char[10] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
+                char[] chars = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
                 str = str.TrimEnd(chars);
                 xmlCategoryList.TryGetValue(str, out xmlCatItem);
             }
@@ -347,15 +347,15 @@ namespace BiSkinCreatorLib
 
         private void IniConfFileFromFile(BiConfMainKeyList mainKeyList, BiBelongTo belongTo)
         {
-            foreach (KeyValuePair<string, BiConfAttrSubKeyList> kv2 in mainKeyList)
+            foreach (KeyValuePair<string, BiConfAttrSubKeyList> kv in mainKeyList)
             {
-                BiXmlCategoryItem xmlCatItem = GetCategoryItem(xmlCategoryItemList, kv2.Key);
+                BiXmlCategoryItem xmlCatItem = GetCategoryItem(xmlCategoryItemList, kv.Key);
                 if (xmlCatItem != null)
                 {
-                    BiConfCategoryItem catItem = AddCategoryItem(kv2.Key, _styleList);
-                    if (kv2.Value.strDesc != null)
+                    BiConfCategoryItem catItem = AddCategoryItem(kv.Key, _styleList);
+                    if (kv.Value.strDesc != null)
                     {
-                        catItem.strDesc = kv2.Value.strDesc;
+                        catItem.strDesc = kv.Value.strDesc;
                     }
                     // Only this file's own pass claims ownership; a gen.ini pass only fills
                     // categories not yet claimed.
@@ -365,7 +365,7 @@ namespace BiSkinCreatorLib
                     }
                     if (catItem.belongTo == BiBelongTo.eSubFile)
                     {
-                        SetAttrsValue(catItem, kv2.Value, belongTo);
+                        SetAttrsValue(catItem, kv.Value, belongTo);
                     }
                 }
             }
@@ -399,7 +399,7 @@ namespace BiSkinCreatorLib
                 }
                 bool bStr = kv.Value is BiAttrString;
                 string strRaw = kv.Value.ToRawString().Trim();
-                if(bStr == true && strRaw.Length == 0)
+                if(bStr && strRaw.Length == 0)
                 {
                     continue;
                 }

@@ -134,14 +134,14 @@ namespace BiSkinCreatorLib
                                             // styles; the file's own folder is tried before res.
                                             if (!dictImgSlices.ContainsKey(strImgInfoNm[0]))
                                             {
-                                                int imgCount = 0;
+                                                int useAlpha = 0;
                                                 Image fullImg = null;
                                                 string strTilePath = dirPath + strImgInfoNm[0] + ".til";
                                                 if (!File.Exists(strTilePath))
                                                 {
                                                     strTilePath = resDir + strImgInfoNm[0] + ".til";
                                                 }
-                                                dictImgSlices[strImgInfoNm[0]] = BiImgSlice.LoadSlices(strTilePath, getImage, out imgCount, out tmpName, out fullImg);
+                                                dictImgSlices[strImgInfoNm[0]] = BiImgSlice.LoadSlices(strTilePath, getImage, out useAlpha, out tmpName, out fullImg);
                                                 if (getImage)
                                                 {
                                                     dictImages[strImgInfoNm[0]] = fullImg;
@@ -160,14 +160,14 @@ namespace BiSkinCreatorLib
                                             string tmpName = null;
                                             if (!dictImgSlices.ContainsKey(strImgInfoHl[0]))
                                             {
-                                                int imgCount = 0;
+                                                int useAlpha = 0;
                                                 Image fullImg = null;
                                                 string strTilePath = dirPath + strImgInfoHl[0] + ".til";
                                                 if (!File.Exists(strTilePath))
                                                 {
                                                     strTilePath = resDir + strImgInfoHl[0] + ".til";
                                                 }
-                                                dictImgSlices[strImgInfoHl[0]] = BiImgSlice.LoadSlices(strTilePath, getImage, out imgCount, out tmpName, out fullImg);
+                                                dictImgSlices[strImgInfoHl[0]] = BiImgSlice.LoadSlices(strTilePath, getImage, out useAlpha, out tmpName, out fullImg);
                                                 if (getImage)
                                                 {
                                                     dictImages[strImgInfoHl[0]] = fullImg;

@@ -106,8 +106,7 @@ namespace BiSkinCreatorLib
                                 // rectangle empty.
                                 if (val.Length >= 4)
                                 {
-                                    Rectangle rect;
-                                    rect = new Rectangle();
+                                    Rectangle rect = new Rectangle();
                                     rect.X = int.Parse(val[0]);
                                     rect.Y = int.Parse(val[1]);
                                     rect.Width = int.Parse(val[2]);
@@ -131,7 +130,7 @@ namespace BiSkinCreatorLib
                                     for (int i = 0; i < 5; i++)
                                     {
                                         // Any nonzero value counts as stretching for that edge.
-                                        scales[i] = ((int.Parse(val[i]) == 0) ? false : true);
+                                        scales[i] = int.Parse(val[i]) != 0;
                                     }
                                     slice.scales = scales;
                                 }

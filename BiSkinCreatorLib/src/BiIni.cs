@@ -22,7 +22,7 @@ namespace BiSkinCreatorLib {
         /// section and lines with no '=' are ignored.
         /// </summary>
         public bool Load(string path) {
-            Dictionary<string, MainKey> dic = new Dictionary<string, MainKey>();
+            Dictionary<string, MainKey> sections = new Dictionary<string, MainKey>();
             using (StreamReader sr = new StreamReader(path, true)) {
                 string line = null;
                 MainKey section = null;//保存mainkey其对应的subkeys列表
@@ -33,7 +33,7 @@ namespace BiSkinCreatorLib {
                     //取出[]包围的mainkey
                     if (line != null && line.StartsWith("[") && line.EndsWith("]")) {
                         if (section != null) {
-                            dic[strSectionName] = section;
+                            sections[strSectionName] = section;
                         }
                         section = new MainKey();
                         strSectionName = line.Trim("[]".ToCharArray());
@@ -48,9 +48,9 @@ namespace BiSkinCreatorLib {
                     }
                 }
                 if (section != null) {
-                    dic[strSectionName] = section;
+                    sections[strSectionName] = section;
                 }
-                this.listMainKey = dic;
+                this.listMainKey = sections;
                 return true;
             }
         }

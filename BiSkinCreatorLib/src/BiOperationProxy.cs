@@ -39,8 +39,8 @@ namespace BiSkinCreatorLib
         /// A count attribute is kept in step by row add and delete, so it is shown read-only.
         /// </summary>
         public bool IsReadOnly(BiConfCategoryItem catItem, BiAttrType attr) {
-            foreach (var v in _relateAttrs.Values) {
-                if (catItem.xmlCategoryItem._strCategoryname == v.Key && attr.typeInfo.strAttrName == v.Value) return true;
+            foreach (var countAttr in _relateAttrs.Values) {
+                if (catItem.xmlCategoryItem._strCategoryname == countAttr.Key && attr.typeInfo.strAttrName == countAttr.Value) return true;
             }
             return false;
         }
@@ -76,11 +76,11 @@ namespace BiSkinCreatorLib
         /// <summary>
         /// 以后每添加一个配置,就在这注册下.
         /// </summary>
-        /// <param name="str">配置文件的后缀名,以'.'做为起字符.别的不要带</param>
+        /// <param name="strExt">配置文件的后缀名,以'.'做为起字符.别的不要带</param>
         /// <returns>返回一个新的Proxy实例,如果没有匹配返回一个基本实例.</returns>
-        public static BiOperationProxy CreateOpProxy(string str) {
+        public static BiOperationProxy CreateOpProxy(string strExt) {
             BiOperationProxy proxy = null;
-            switch (str) {
+            switch (strExt) {
                 case ".ini":
                     proxy = new BiIniOPProxy();
                     break;
@@ -108,19 +108,19 @@ namespace BiSkinCreatorLib
         /// </summary>
         protected void ChangeReleateAttr(BiConfCategoryItem catItem,int iInc) {
             if (_relateAttrs.ContainsKey(catItem.xmlCategoryItem._strCategoryname)) {
-                var d=_relateAttrs[catItem.xmlCategoryItem._strCategoryname];
-                BiAttrType refAttr = _refFileItem.categoryList[d.Key].attrList[d.Value];
-                int i= 0;
+                var countAttr=_relateAttrs[catItem.xmlCategoryItem._strCategoryname];
+                BiAttrType refAttr = _refFileItem.categoryList[countAttr.Key].attrList[countAttr.Value];
+                int count= 0;
                 if (!refAttr.ToRawString().Contains(BiAttrType.s_strINVALID))
                 {
-                    i = int.Parse(refAttr.ToRawString());
+                    count = int.Parse(refAttr.ToRawString());
                 }
-                i += iInc;
-                refAttr.Value = i.ToString();
+                count += iInc;
+                refAttr.Value = count.ToString();
                 refAttr.belongTo = BiBelongTo.eSubFile;
                 catItem.belongTo = BiBelongTo.eSubFile;
                 if (refAttr.refCell != null) {
-                    refAttr.refCell.Value = i.ToString();
+                    refAttr.refCell.Value = count.ToString();
                 }
             }
         }

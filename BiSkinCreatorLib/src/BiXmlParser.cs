@@ -25,8 +25,7 @@ namespace BiSkinCreatorLib
             {
                 // The XML stores line breaks as the two characters backslash and n; they are
                 // turned into real newlines, so "a\\nb" becomes two lines.
-                string retVal = value.Replace("\\n", "\n");
-                _strDesc = retVal;
+                _strDesc = value.Replace("\\n", "\n");
             }
         }
     };
@@ -49,7 +48,7 @@ namespace BiSkinCreatorLib
 
                 // The format is "key:text;key:text". Each entry keeps the whole "key:text" string
                 // as its value, so "0:Left;1:Right" maps "0" to "0:Left".
-                string[] strs = (value) .Split(';');
+                string[] strs = value.Split(';');
                 foreach (string str in strs)
                 {
                     string[] sstrs = str.Split(':');
@@ -231,13 +230,13 @@ namespace BiSkinCreatorLib
             }            
         }
 
-        protected void Parse(XmlNode attrs, BiXmlAttrItemList lst)
+        protected void Parse(XmlNode attr, BiXmlAttrItemList lst)
         {
             BiXmlAttrItem item = new BiXmlAttrItem();
             
             // Children are read by position: first the name, second the type, and an optional
             // third the description.
-            XmlNodeList nodelst = attrs.ChildNodes;
+            XmlNodeList nodelst = attr.ChildNodes;
             item.strAttrName = nodelst.Item(0).InnerText;
             // Added by name, so a duplicate attribute name within one category throws.
             lst.Add(item.strAttrName, item);

@@ -86,7 +86,7 @@ namespace BiSkinCreatorLib {
         public override string ToString() {
             if (_val.Contains(s_strINVALID))
                 return _val;
-            return this.BeforeToString(_val.ToString());
+            return this.BeforeToString(_val);
         }
         public virtual DataGridViewCell CreateCell() {
             DataGridViewTextBoxCell cell = new DataGridViewTextBoxCell();
@@ -107,40 +107,40 @@ namespace BiSkinCreatorLib {
         /// </summary>
         public static BiAttrType CreateAttr(BiXmlAttrItem typeInfo, Dictionary<string, string> styleList) {
 
-            BiAttrType type = null;
+            BiAttrType attr = null;
             switch (typeInfo.dataType) {
                 case BiType.eColor:
-                    type = new BiAttrColor(typeInfo);
+                    attr = new BiAttrColor(typeInfo);
                     break;
                 case BiType.eInt:
-                    type = new BiAttrInt(typeInfo);
+                    attr = new BiAttrInt(typeInfo);
                     break;
                 case BiType.eEnum:
-                    type = new BiAttrEnum(typeInfo);
+                    attr = new BiAttrEnum(typeInfo);
                     break;
                 case BiType.ePoint:
-                    type = new BiAttrPoint(typeInfo);
+                    attr = new BiAttrPoint(typeInfo);
                     break;
                 case BiType.eRect:
-                    type = new BiAttrRect(typeInfo);
+                    attr = new BiAttrRect(typeInfo);
                     break;
                 case BiType.eScale:
-                    type = new BiAttrScale(typeInfo);
+                    attr = new BiAttrScale(typeInfo);
                     break;
                 case BiType.eExternal:
-                    type = new BiAttrExternal(typeInfo);
+                    attr = new BiAttrExternal(typeInfo);
                     break;
                 case BiType.eStyle:
-                    type = new BiAttrStyle(typeInfo, styleList);
+                    attr = new BiAttrStyle(typeInfo, styleList);
                     break;
                 default:
-                    type = new BiAttrString(typeInfo);
+                    attr = new BiAttrString(typeInfo);
                     break;
             }
-            type.Value = type.DefaultValue();
+            attr.Value = attr.DefaultValue();
             // Set after Value so every new attribute starts as belonging to no file.
-            type._belongTo = BiBelongTo.eDefualt;
-            return type;
+            attr._belongTo = BiBelongTo.eDefualt;
+            return attr;
 
         }//CreateAttr
 
@@ -300,9 +300,9 @@ namespace BiSkinCreatorLib {
             if (this._val.Contains(s_strINVALID))
                 return new Rectangle(0, 0, 20, 20);
             string[] strs = this._val.Split(new char[] { ',' });
-            Rectangle point = new Rectangle(int.Parse(strs[0]), int.Parse(strs[1]),
-                                            int.Parse(strs[2]), int.Parse(strs[3]));
-            return point;
+            Rectangle rect = new Rectangle(int.Parse(strs[0]), int.Parse(strs[1]),
+                                           int.Parse(strs[2]), int.Parse(strs[3]));
+            return rect;
         }
         protected override bool CheckValue(string str) {
             return IsInt(str, 4);
