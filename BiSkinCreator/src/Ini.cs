@@ -31,7 +31,7 @@ namespace BiSkinCreator
                 string mainKey = null;
                 MainKey tSubKey = null;
 
-                while (sr.EndOfStream == false)	// 判断是否文件末尾
+                while (!sr.EndOfStream)	// 判断是否文件末尾
                 {
                     text = sr.ReadLine(); // 读入一行ini文件数据
                     if (text != null && text.StartsWith("[") && text.EndsWith("]"))	// 判断是否此行为[mainKey],以[]为标志
